@@ -123,7 +123,7 @@ namespace ClienteNMetrologico
                 addLogTxt("Cliente Sk Fx: " + iCanal);
                 int iPort = Convert.ToInt16("800" + iCanal.ToString());
 
-                CliSk = new ClientSocket("192.168.10.201", iPort, false);
+                CliSk = new ClientSocket(ConfigurationManager.AppSettings["HostCentral"], iPort, false);
                 CliSk.OnError += new ClientSocket.ErrorDelegate(CliSk01_OnError);
                 CliSk.OnConnect += new ClientSocket.ConnectionDelegate(CliSk01_OnConnect);
                 CliSk.OnDisconnect += new ClientSocket.ConnectionDelegate(CliSk01_OnDisconnect);
@@ -162,8 +162,6 @@ namespace ClienteNMetrologico
             shareImageG = new SharedMemory("ImagemG", iTam);
             shareImageG.Write(File.ReadAllBytes(".\\CamG.png"));
 
-            addLogTxt("Server Iniciando: Faixa-" + sFaixa);
-            lblFaixa.Text = sFaixa;
             if (iCanal == 1)
             {
                 iReceivePort1A = 8010;
@@ -217,6 +215,8 @@ namespace ClienteNMetrologico
                 WindowState = FormWindowState.Normal;
             }
 
+            addLogTxt("Server Iniciando: Faixa-" + sFaixa);
+            lblFaixa.Text = sFaixa;
             StartSever(iReceivePort1A, iReceivePort1B, iReceivePort1C, iReceivePort1D, iReceivePort1E, iReceivePort2, iReceivePort3, iReceivePort4);
             dFaixa1 = DateTime.Now;
             dFaixa2 = DateTime.Now;
@@ -515,7 +515,7 @@ namespace ClienteNMetrologico
                 if (!sDados.Contains("LC_ER") && !sDados.Contains("LC_OK"))
                 {
                     string[] sLDados = sDados.Split('#');
-                    if (sLDados[1].ToString() == "F" + sFaixa)
+                    if (sLDados[1].ToString() == "F" + iCanal)
                     {
                         sDados = "#";
                         if (bApiEsp)

@@ -376,7 +376,7 @@ namespace ClienteNMetrologico
                 if (FocoETH)
                 {
                     atualizaLog("Servidor UDP SEMAFORO...");
-                    Server("192.168.10.201", 1210);
+                    Server(ConfigurationManager.AppSettings["HostCentral"], 1210);
                 }
             }
             else
@@ -542,7 +542,7 @@ namespace ClienteNMetrologico
             }
             if (sParam == "4")
             {
-                process.Exited -= new EventHandler(FrmCliente_Exited3);
+                process.Exited -= new EventHandler(FrmCliente_Exited4);
                 process.Exited += new EventHandler(FrmCliente_Exited4);
             }
 
