@@ -1,4 +1,5 @@
 using ClienteNMetrologicol;
+using DistributedTh;
 using System;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
