@@ -43,6 +43,12 @@ static class Host
         PropertyInfo readOnly = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic);
         readOnly.SetValue(settings, false);
         settings[chave] = valor;
+        // Mono builds AppSettings anew from its cached Configuration on every read: change it there.
+        PropertyInfo sistema = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.Static | BindingFlags.NonPublic);
+        if (sistema == null) return;
+        object cs = sistema.GetValue(null);
+        Configuration cfg = (Configuration)cs.GetType().GetProperty("Configuration", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cs);
+        cfg.AppSettings.Settings[chave].Value = valor;
     }
 
     public static bool Esperar(Func<bool> condicao, int ms = 10000)
