@@ -196,6 +196,23 @@ public class LaneTests : IDisposable
     }
 
     [Fact]
+    public void J18_ApiEspJsonWithTokenAndSpeed()
+    {
+        using (ServidorTeste srv = new ServidorTeste())
+        {
+            clsEnvioMw envio = new clsEnvioMw(srv.Url + "/fluxo");
+            string sLog = "";
+            srv.Resposta = "{\"id\":7,\"placaveiculo_id\":\"ABC1234\"}";
+            Assert.True(envio.enviaImagens("tk1", "ABC1234", DateTime.Now, new byte[] { 1, 2 }, ref sLog, true, new[] { "1", "87", "0" }, "-23.5;-46.6"), sLog);
+            Assert.Equal("token tk1", srv.Pedidos[0].Headers["Authorization"]);
+            Assert.Contains("\"velocidade\":87", srv.Pedidos[0].Corpo);
+            srv.Resposta = "{\"detail\":\"placa invalida\"}";
+            Assert.False(envio.enviaImagens("tk1", "ABC1234", DateTime.Now, new byte[] { 1, 2 }, ref sLog, true, new[] { "1", "87", "0" }, ""));
+            Assert.Contains("placa invalida", sLog);
+        }
+    }
+
+    [Fact]
     public void SharedMemoryAcrossProcesses()
     {
         new SharedMemory("IdxA3", 1024).Write(Encoding.ASCII.GetBytes("000000"));
