@@ -60,15 +60,26 @@ public class LaneTests : IDisposable
     }
 
     [Fact]
-    public void J9_StatusLoggedAndSpeedKept()
+    public void J9_StatusLoggedAndSpeedSentWithPlate()
     {
-        Config("ApiEsp", "true");
-        Abrir();
-        new ModuloRadar.ClienteNMetrologico().SendFileToServer1eD(Encoding.ASCII.GetBytes("LC_OK"));
-        Assert.True(NoLog("LC_OK"), log.ToString());
-        new ModuloRadar.ClienteNMetrologico().SendFileToServer1eD(Encoding.ASCII.GetBytes("#F1#87#000100#"));
-        Assert.True(NoLog("Velocidade: 87"), log.ToString());
-        Assert.Equal("87", Host.Campo(lane, "sVelFaixa"));
+        using (ServidorTeste srv = new ServidorTeste())
+        {
+            srv.Resposta = "{\"id\":1,\"placaveiculo_id\":\"ABC1234\"}";
+            Config("multway", "true");
+            Config("ApiEsp", "true");
+            Config("Url", srv.Url);
+            Abrir();
+            new ModuloRadar.ClienteNMetrologico().SendFileToServer1eD(Encoding.ASCII.GetBytes("LC_OK"));
+            Assert.True(NoLog("LC_OK"), log.ToString());
+            new ModuloRadar.ClienteNMetrologico().SendFileToServer1eD(Encoding.ASCII.GetBytes("#F1#87#000100#0#"));
+            Assert.True(NoLog("Velocidade: 87"), log.ToString());
+            byte[] b = Camera("000100");
+            new ModuloRadar.ClienteNMetrologico().SendFileToServer1A(ref b);
+            Assert.True(Host.Esperar(() => srv.Pedidos.Length > 0 && log.ToString().Contains("#Sucesso")), log.ToString());
+            Assert.Single(srv.Pedidos);
+            Assert.Contains("\"placaveiculo\":\"ABC1234\"", srv.Pedidos[0].Corpo);
+            Assert.Contains("\"velocidade\":87", srv.Pedidos[0].Corpo);
+        }
     }
 
     [Fact]
@@ -89,7 +100,7 @@ public class LaneTests : IDisposable
                 new ModuloRadar.ClienteNMetrologico().SendFileToServer1A(ref b);
                 Assert.True(Host.Esperar(() => srv.Pedidos.Length > 0), log.ToString());
                 Assert.Equal("/faixa1", srv.Pedidos[0].Url);
-                Assert.Contains("\"triggerType\": \"INDUCTIVE\"", srv.Pedidos[0].Corpo);
+                Assert.Contains("\"plate\": \"ABC1234\"", srv.Pedidos[0].Corpo);
                 Assert.Matches("name=\"?images\\[0\\]\"?", srv.Pedidos[0].Corpo);
                 Assert.Equal("000123", Mem("IdxA1"));
                 byte[] jpeg = b.Skip(6).ToArray();
@@ -288,10 +299,10 @@ public class LaneTests : IDisposable
         new ModuloRadar.ClienteNMetrologico().SendFileToServer1aD(Encoding.ASCII.GetBytes(dados));
     }
 
-    /// <summary>6-digit index + a JPEG whose comment holds ABC1234 (read by the OCR stand-in).</summary>
+    /// <summary>6-digit index + a picture of plate ABC1234 drawn for the OCR stand-in.</summary>
     private static byte[] Camera(string idx)
     {
-        return Encoding.ASCII.GetBytes(idx).Concat(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "native", "x86", "Placa06.jpg"))).ToArray();
+        return Encoding.ASCII.GetBytes(idx).Concat(Pista.Program.DesenhaPlaca("ABC1234")).ToArray();
     }
 
     private static string Mem(string nome)

@@ -1,8 +1,5 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
-using System.Text;
 using ClientAPI32ocr;
 using Xunit;
 
@@ -24,32 +21,11 @@ public class OcrTests : IDisposable
         Directory.Delete(sPasta, true);
     }
 
-    // JPEG with an FF FE comment segment right after the SOI marker
-    static byte[] Jpeg(string sComentario)
-    {
-        byte[] bJpg;
-        using (Bitmap bmp = new Bitmap(320, 240))
-        using (MemoryStream ms = new MemoryStream())
-        {
-            bmp.Save(ms, ImageFormat.Jpeg);
-            bJpg = ms.ToArray();
-        }
-        byte[] bTexto = Encoding.ASCII.GetBytes(sComentario);
-        using (MemoryStream ms = new MemoryStream())
-        {
-            ms.Write(bJpg, 0, 2);
-            ms.Write(new byte[] { 0xFF, 0xFE, (byte)((bTexto.Length + 2) >> 8), (byte)(bTexto.Length + 2) }, 0, 4);
-            ms.Write(bTexto, 0, bTexto.Length);
-            ms.Write(bJpg, 2, bJpg.Length - 2);
-            return ms.ToArray();
-        }
-    }
-
     [Fact]
     public void J19_Jidosha_reads_plate()
     {
         string[] sPlacas = new string[1];
-        new clsOcrLPR3().processaLista(Jpeg("ABC1D23"), ref sPlacas);
+        new clsOcrLPR3().processaLista(Pista.Program.DesenhaPlaca("ABC1D23"), ref sPlacas);
         Assert.Equal("ABC1D23", sPlacas[0]);
     }
 
@@ -57,14 +33,14 @@ public class OcrTests : IDisposable
     public void J19_text_not_a_plate_is_dropped()
     {
         clsOcrLPR3 ocr = new clsOcrLPR3();
-        Assert.Equal("", ocr.lerOcrJ(Jpeg("12ABCDE")));
+        Assert.Equal("", ocr.lerOcrJ(Pista.Program.DesenhaPlaca("12ABCDE")));
         Assert.Null(ocr.sErro);
     }
 
     [Fact]
     public void J19_SimpleLPR3_without_key_is_not_licensed()
     {
-        File.WriteAllBytes("placa.jpg", Jpeg("ABC1234"));
+        File.WriteAllBytes("placa.jpg", Pista.Program.DesenhaPlaca("ABC1234"));
         clsOcrLPR3 ocr = new clsOcrLPR3();
         Assert.Equal("Erro:\r\nNão Licenciado!", ocr.sErro);
         Assert.False(ocr.bInicializado);
@@ -78,7 +54,7 @@ public class OcrTests : IDisposable
         clsOcrV3 ocr = new clsOcrV3();
         Assert.Null(ocr.sErro);
         Assert.False(ocr.bInicializado);
-        Assert.Equal("", ocr.lerOcr(Jpeg("ABC1234")));
+        Assert.Equal("", ocr.lerOcr(Pista.Program.DesenhaPlaca("ABC1234")));
     }
 
     [Fact]

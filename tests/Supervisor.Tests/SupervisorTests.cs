@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
 using System.Diagnostics;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -159,7 +157,7 @@ public class SupervisorTests : IClassFixture<Supervisor>
         s.Servidor.Status = 500;
         try
         {
-            File.WriteAllLines(flu + ".tmp", new[] { "faixa1", "2024-01-31 10:00:00", Convert.ToBase64String(JpegComPlaca("TST1234")) });
+            File.WriteAllLines(flu + ".tmp", new[] { "faixa1", "2024-01-31 10:00:00", Convert.ToBase64String(Pista.Program.DesenhaPlaca("TST1234")) });
             File.Move(flu + ".tmp", flu);
             Assert.True(Host.Esperar(() => Supervisor.Arquivo(Supervisor.ArquivoLog).Contains("Falha    : TST1234"), 15000));
             Assert.True(File.Exists(flu));
@@ -183,16 +181,6 @@ public class SupervisorTests : IClassFixture<Supervisor>
     {
         string log = Supervisor.Arquivo(Supervisor.ArquivoLog);
         Assert.All(new[] { "Iniciando Sistema...", "Server 1...", "Server 4..." }, l => Assert.Contains(l, log));
-    }
-
-    /// <summary>A small JPEG with a comment segment (FF FE) right after SOI holding the plate.</summary>
-    private static byte[] JpegComPlaca(string placa)
-    {
-        var ms = new MemoryStream();
-        using (var bmp = new Bitmap(16, 16)) bmp.Save(ms, ImageFormat.Jpeg);
-        byte[] jpeg = ms.ToArray();
-        byte[] com = new byte[] { 0xFF, 0xFE, 0, (byte)(placa.Length + 2) }.Concat(Encoding.ASCII.GetBytes(placa)).ToArray();
-        return jpeg.Take(2).Concat(com).Concat(jpeg.Skip(2)).ToArray();
     }
 }
 
