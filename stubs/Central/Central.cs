@@ -13,6 +13,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Central
@@ -93,7 +94,7 @@ namespace Central
             if (passage == null || imagem == null)
                 return Detalhe("the parts passage and images[0] are required");
             string sJson = passage.ReadAsStringAsync().Result;
-            JObject j = JObject.Parse(sJson);
+            JObject j = JObject.Load(new JsonTextReader(new StringReader(sJson)) { DateParseHandling = DateParseHandling.None });
             byte[] bImagem = imagem.ReadAsByteArrayAsync().Result;
             int n = Guarda(sKey, sJson, bImagem);
             Console.WriteLine("#" + n + " " + sKey + " plate=" + j["plate"] + " captureTime=" + j["captureTime"] + " imagem=" + bImagem.Length + " bytes");
