@@ -121,6 +121,26 @@ public class LaneTests : IDisposable
     }
 
     [Fact]
+    public void J10_CompressUploadsPictureAt800Wide()
+    {
+        using (ServidorTeste srv = new ServidorTeste())
+        {
+            srv.Resposta = "{\"id\":1,\"placaveiculo_id\":\"ABC1234\"}";
+            Config("multway", "true");
+            Config("ApiEsp", "true");
+            Config("Compress", "true");
+            Config("Url", srv.Url);
+            Abrir();
+            byte[] b = Camera("000100");
+            new ModuloRadar.ClienteNMetrologico().SendFileToServer1A(ref b);
+            Assert.True(Host.Esperar(() => srv.Pedidos.Length > 0), log.ToString());
+            string imagem = Regex.Match(srv.Pedidos[0].Corpo, "\"imagemcap\":\"([^\"]+)\"").Groups[1].Value;
+            using (System.Drawing.Image enviada = System.Drawing.Image.FromStream(new MemoryStream(Convert.FromBase64String(imagem))))
+                Assert.Equal(800, enviada.Width);
+        }
+    }
+
+    [Fact]
     public void J11_CameraBAndCImagesShown()
     {
         Abrir();
@@ -255,9 +275,6 @@ public class LaneTests : IDisposable
         if (lane != null)
         {
             Host.Fechar(lane);
-            // FormClosing leaves the D and E servers (80N6, 80N7) listening; the lane's process ends there, this one goes on.
-            foreach (string s in new[] { "servObjDadosD", "servObjDadosE" })
-                ((SyncSocketServerMulClient)Host.Campo(lane, s)).StopServer();
             ApagaLog(Path.GetDirectoryName(Application.ExecutablePath), 1);
         }
         foreach (var c in configOriginal) Host.Config(c.Key, c.Value);

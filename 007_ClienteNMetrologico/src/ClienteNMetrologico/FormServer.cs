@@ -261,7 +261,6 @@ namespace ClienteNMetrologico
         {
             try
             {
-                pbcCamA.Image = new Bitmap(1, 1);
                 pbcCamA.Image.Dispose();
                 pbcCamA.Image = null;
             }
@@ -673,9 +672,10 @@ namespace ClienteNMetrologico
                 bFileEnv = Decompress(bFileEnv);
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    Image img = new Bitmap(new MemoryStream(bFileEnv));
+                    using Image img = new Bitmap(new MemoryStream(bFileEnv));
                     img.Save(ms, ImageFormat.Jpeg);
                     bFileEnv = ms.ToArray();
+                    ms.SetLength(0);
 
                     double
                     percentage = 0,
@@ -700,7 +700,7 @@ namespace ClienteNMetrologico
                     {
                         newWidth = img.Width;
                         newHeight = img.Height;
-                        img.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero).Save(ms, ImageFormat.Jpeg);
+                        using (Image thumb = img.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero)) thumb.Save(ms, ImageFormat.Jpeg);
                         bFileEnv = CompressImage(ms.ToArray(), 80);
                     }
                     else
@@ -708,7 +708,7 @@ namespace ClienteNMetrologico
                         newWidth = 800;
                         newHeight = (int)(((double)newWidth / (double)img.Width) * newHeight);
 
-                        img.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero).Save(ms, ImageFormat.Jpeg);
+                        using (Image thumb = img.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero)) thumb.Save(ms, ImageFormat.Jpeg);
 
                         bFileEnv = CompressImage(ms.ToArray(), 75);
                     }
@@ -834,7 +834,6 @@ namespace ClienteNMetrologico
         {
             try
             {
-                pbcCamA.Image = new Bitmap(1, 1);
                 pbcCamA.Image.Dispose();
                 pbcCamA.Image = null;
             }
@@ -855,7 +854,6 @@ namespace ClienteNMetrologico
             img2.Text = sMsg;
             try
             {
-                pbcCamB.Image = new Bitmap(1, 1);
                 pbcCamB.Image.Dispose();
                 pbcCamB.Image = null;
             }
@@ -876,7 +874,6 @@ namespace ClienteNMetrologico
             img3.Text = sMsg;
             try
             {
-                pbcCamC.Image = new Bitmap(1, 1);
                 pbcCamC.Image.Dispose();
                 pbcCamC.Image = null;
             }
@@ -1158,6 +1155,12 @@ namespace ClienteNMetrologico
             catch { }
             try
             {
+                if (servObjDadosD != null && servObjDadosD.isRunning()) { servObjDadosD.StopServer(); servObjDadosD.fechaconexao(); servObjDadosD = null; }
+                if (servObjDadosE != null && servObjDadosE.isRunning()) { servObjDadosE.StopServer(); servObjDadosE.fechaconexao(); servObjDadosE = null; }
+            }
+            catch { }
+            try
+            {
                 if (servObjImgA != null && servObjImgA.isRunning())
                 {
                     servObjImgA.StopServer();
@@ -1249,6 +1252,12 @@ namespace ClienteNMetrologico
                     catch { }
                     servObjDadosC = null;
                 }
+            }
+            catch { }
+            try
+            {
+                if (servObjDadosD != null && servObjDadosD.isRunning()) { servObjDadosD.StopServer(); servObjDadosD.fechaconexao(); servObjDadosD = null; }
+                if (servObjDadosE != null && servObjDadosE.isRunning()) { servObjDadosE.StopServer(); servObjDadosE.fechaconexao(); servObjDadosE = null; }
             }
             catch { }
             try

@@ -220,9 +220,9 @@ namespace ClienteNMetrologico
 
                 atualizaLog("------------------------------------");
             }
-            catch
+            catch (Exception e)
             {
-
+                atualizaLog("Erro (LAP): " + e.Message);
             }
 
             try
@@ -584,7 +584,7 @@ namespace ClienteNMetrologico
 
                 // ReuseAddress lets the bind succeed while the address is still held by a previous
                 // instance.
-                _socket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.ReuseAddress, true);
+                _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
                 _socket.Bind(new IPEndPoint(IPAddress.Parse(address), port));
                 _socket.ReceiveBufferSize = bufSize;
 
@@ -888,13 +888,13 @@ namespace ClienteNMetrologico
                                                 Double imgSizeOriginal = bImg.Length;
                                                 Double imgSizeNew = 0;
 
-                                                Image imgOriginal = new Bitmap(new MemoryStream(bImg));
+                                                using Image imgOriginal = new Bitmap(new MemoryStream(bImg));
 
                                                 var imageWidth = imgOriginal.Width;
                                                 var imageHeight = imgOriginal.Height;
                                                 if (!_Reduz)
                                                 {
-                                                    imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr()).Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                     bImg = CompressImage(image2.ToArray(), 80);
 
                                                     bImg = image2.ToArray();
@@ -908,7 +908,7 @@ namespace ClienteNMetrologico
                                                     // 800; e.g. a 1600x1200 image becomes 800x600.
                                                     imageHeight = (int)(((double)imageWidth / imgOriginal.Width) * imageHeight);
 
-                                                    imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr()).Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                     bImg = CompressImage(image2.ToArray(), 75);
 
 
@@ -1188,7 +1188,7 @@ namespace ClienteNMetrologico
                 for (int i = 0; i < 4; i++)
                 {
                     if (pCam[i] != null)
-                        pCam[i].Kill();
+                        try { pCam[i].Kill(); } catch { }
                 }
             }
             catch

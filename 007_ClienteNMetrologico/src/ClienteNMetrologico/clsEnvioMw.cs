@@ -162,9 +162,9 @@ namespace ClienteNMetrologico
                 json.Add("triggerType", "INDUCTIVE");
                 data = Encoding.UTF8.GetBytes(json.ToString());
 
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
 
-                MultipartFormDataContent form = new MultipartFormDataContent();
+                using MultipartFormDataContent form = new MultipartFormDataContent();
                 ByteArrayContent contentdata;
                 contentdata = new ByteArrayContent(data);
                 form.Add(contentdata, "passage", "passage");
@@ -181,7 +181,7 @@ namespace ClienteNMetrologico
 
                 try {
                     // Result blocks the calling thread until the upload finishes or fails.
-                    HttpResponseMessage response = postTask.Result;
+                    using HttpResponseMessage response = postTask.Result;
 
                     // Success is OK, Created or Accepted; any other status is returned as an error
                     // text with its numeric code.

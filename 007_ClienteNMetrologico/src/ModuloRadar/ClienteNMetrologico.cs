@@ -1743,7 +1743,7 @@ namespace ModuloRadar
             String idClient = "ST000000000_PRO4A_" + DateTime.Now.ToShortDateString() + "_" + getNameClient();
 
             // A new client is created on each send, using the tag passed as the first argument.
-            ClientF4A = new clsClienteNMetrologicol("4D", ipServerF, "D:\\");
+            ClientF4A = new clsClienteNMetrologicol("4A", ipServerF, "D:\\");
             ClientF4A.FileSendCompleted += new clsClienteNMetrologicol.FileSendCompletedDelegate(objClient_FileSendCompleted4A);
             ClientF4A.SetIpAddress(ipServerF);
             ClientF4A.SetSendPort(portSendF4A);
