@@ -39,6 +39,21 @@ namespace Libraries.Tests
             }
         }
 
+        [Fact]
+        public void ChecaPlacaEBasicPost_PostamNaSuaUrl()
+        {
+            using (ServidorTeste srv = new ServidorTeste())
+            {
+                srv.Resposta = "{\"autorizacao\":\"AUT-77\"}";
+                DradaRo.DradaRo dr = new DradaRo.DradaRo(srv.Url + "/checa");
+                dr.validaPlaca("ABC1234", srv.Url + "/Api");
+                Assert.Equal("AUT-77", dr.checaPlaca("ABC1234", "2024-05-06 14:05:09", "R01"));
+                Assert.Equal("/checa", srv.Pedidos[1].Url);
+                Assert.Equal("-1", new DradaRo.DradaRo().BasicPost(srv.Url + "/basico", "{\"placa\":\"ABC1234\"}"));
+                Assert.Equal("/basico", srv.Pedidos[2].Url);
+            }
+        }
+
         [Theory]
         [InlineData(200, "\"{\\\"result\\\":\\\"gravado\\\"}\"", "gravado\r\nOK\r\nCompleted")]
         [InlineData(200, "{\"codigo\":\"2\",\"mensagem\":\"duplicado\",\"placa\":\"ABC1234\"}", "2\r\nduplicado\r\nABC1234\r\nOK\r\nCompleted")]

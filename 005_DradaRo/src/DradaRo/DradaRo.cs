@@ -109,10 +109,9 @@ namespace DradaRo
             sBody += "\"data\": \"" + sData + "\"";
             sBody += "}";
 
-            // The client is reused from the constructor or from an earlier call. Its base URL may
-            // therefore be the last URL set by another method, not apiUrlFull.
-            if (client == null)
-                client = new RestClient(apiUrlFull);
+            // Other methods replace the client with one for their own URL, so it is built again
+            // for apiUrlFull.
+            client = new RestClient(apiUrlFull);
 
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
@@ -197,9 +196,8 @@ namespace DradaRo
         public string BasicPost(string url, object content)
         {
             Uri uri = new Uri(url);
-            // This changes the shared client's base URL, which affects later checaPlaca calls.
-            // client is null if the parameterless constructor was used.
-            client.BaseUrl = uri;
+            // Like the other methods, it builds a new client for its URL.
+            client = new RestClient(uri);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "application/json");
