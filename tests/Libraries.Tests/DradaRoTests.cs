@@ -54,6 +54,17 @@ namespace Libraries.Tests
             }
         }
 
+        [Fact]
+        public void PostRest2_EnviaOObjetoJson()
+        {
+            using (ServidorTeste srv = new ServidorTeste())
+            {
+                srv.Resposta = "{\"result\":\"gravado\"}";
+                Assert.Equal("gravado\r\nOK\r\nCompleted", new DradaRo.DradaRo().PostRest2(srv.Url + "/post", "{\"placa\":\"ABC1234\"}"));
+                Assert.Equal("ABC1234", (string)Newtonsoft.Json.Linq.JObject.Parse(Assert.Single(srv.Pedidos).Corpo)["placa"]);
+            }
+        }
+
         [Theory]
         [InlineData(200, "\"{\\\"result\\\":\\\"gravado\\\"}\"", "gravado\r\nOK\r\nCompleted")]
         [InlineData(200, "{\"codigo\":\"2\",\"mensagem\":\"duplicado\",\"placa\":\"ABC1234\"}", "2\r\nduplicado\r\nABC1234\r\nOK\r\nCompleted")]

@@ -255,7 +255,7 @@ namespace DradaRo
             request.AddHeader("Content-Type", "application/json");
             request.AddHeader("Accept", "application/json");
             JObject jo = JObject.Parse(sBody);
-            request.AddBody(jo);
+            request.AddParameter("application/json", jo, ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
             if (response.ContentLength > 0)
             {
