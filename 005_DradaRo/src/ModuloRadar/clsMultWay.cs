@@ -99,9 +99,9 @@ namespace ModuloRadar
                 jsonObject.Add("triggerType", "INDUCTIVE");
 
                 byte[] jsonBytes = Encoding.UTF8.GetBytes(jsonObject.ToString());
-                var client = new HttpClient();
+                using var client = new HttpClient();
 
-                MultipartFormDataContent form = new MultipartFormDataContent();
+                using MultipartFormDataContent form = new MultipartFormDataContent();
                 ByteArrayContent fd = new ByteArrayContent(jsonBytes);
                 form.Add(fd, "passage", "passage");
 
@@ -112,7 +112,7 @@ namespace ModuloRadar
                 
                 var task = client.PostAsync(sUrl + "/"+ lane_key, form);
                 // Reading .Result blocks the calling thread until the upload finishes.
-                var result = task.Result;
+                using var result = task.Result;
                 string sRet = "";
                 // Only 200, 201 and 202 count as success. Every other status, including other 2xx
                 // codes, is reported as a failure, and the file is kept for retry.
@@ -260,7 +260,8 @@ namespace ModuloRadar
                     // Decoding and re-encoding as JPEG makes sure the bytes sent are JPEG,
                     // matching the declared content type. Input that is not a decodable image
                     // throws here, and nothing is saved to disk.
-                    Image image = new Bitmap(new MemoryStream(bImagem));
+                    using MemoryStream mi = new MemoryStream(bImagem);
+                    using Image image = new Bitmap(mi);
                     image.Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
                     bImagem = m.ToArray();
                     string sLog = "";
@@ -330,13 +331,14 @@ namespace ModuloRadar
                                         {
                                             try
                                             {
-                                                Image image = new Bitmap(new MemoryStream(bImagem));
+                                                using MemoryStream mi = new MemoryStream(bImagem);
+                                                using Image image = new Bitmap(mi);
                                                 int img_width = image.Width;
                                                 int img_height = image.Height;
                                                 // Without _Reduz the image is redrawn at its own
                                                 // size, which still re-encodes it as JPEG.
                                                 if (!_Reduz)
-                                                   image.GetThumbnailImage(img_width, img_height, null, new System.IntPtr()).Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                   using (Image thumb = image.GetThumbnailImage(img_width, img_height, null, new System.IntPtr())) thumb.Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                 else
                                                 {
                                                     img_width = 800;
@@ -344,7 +346,7 @@ namespace ModuloRadar
                                                     // width of 800. For example, 1920x1080 becomes
                                                     // 800x450. Smaller images are enlarged as well.
                                                     img_height = (int)((double)img_width / (double)image.Width * img_height);
-                                                    image.GetThumbnailImage(img_width, img_height, null, new System.IntPtr()).Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                    using (Image thumb = image.GetThumbnailImage(img_width, img_height, null, new System.IntPtr())) thumb.Save(m, System.Drawing.Imaging.ImageFormat.Jpeg);
                                                 }
 
                                                 bImagem = m.ToArray();
