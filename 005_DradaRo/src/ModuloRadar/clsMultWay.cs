@@ -135,11 +135,13 @@ namespace ModuloRadar
             }
             catch (Exception ex)
             {
-                // A message that differs from sErrOld is returned in full with its stack trace.
-                // sErrOld is only assigned when the message already matches, so as written it
-                // never changes from its initial value.
+                // A message that differs from sErrOld is kept in sErrOld and returned in full with
+                // its stack trace; a repeat of it returns "-1".
                 if (sErrOld != ex.Message)
+                {
+                    sErrOld = ex.Message;
                     return "Erro (passage): " + ex.Message + "/" + ex.StackTrace;
+                }
                 else
                 {
                     sErrOld = ex.Message;
