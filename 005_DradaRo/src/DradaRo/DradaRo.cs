@@ -66,7 +66,7 @@ namespace DradaRo
 
             if(response.StatusCode == HttpStatusCode.OK)
             {
-                if (response.ContentLength > 0)
+                if (!string.IsNullOrEmpty(response.Content))
                 {
                     try
                     {
@@ -122,7 +122,7 @@ namespace DradaRo
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                if (response.ContentLength > 0)
+                if (!string.IsNullOrEmpty(response.Content))
                 {
                     try
                     {
@@ -163,7 +163,7 @@ namespace DradaRo
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                if (response.ContentLength > 0)
+                if (!string.IsNullOrEmpty(response.Content))
                 {
                     try
                     {
@@ -222,7 +222,7 @@ namespace DradaRo
             IRestResponse response = client.Execute(request);
             // Unlike PostRest3, the status is not checked. An error response that carries a body
             // is parsed the same way as a success.
-            if (response.ContentLength > 0)
+            if (!string.IsNullOrEmpty(response.Content))
             {
                 try
                 {
@@ -257,7 +257,7 @@ namespace DradaRo
             JObject jo = JObject.Parse(sBody);
             request.AddParameter("application/json", jo, ParameterType.RequestBody);
             IRestResponse response = client.Execute(request);
-            if (response.ContentLength > 0)
+            if (!string.IsNullOrEmpty(response.Content))
             {
                 try
                 {
@@ -301,7 +301,7 @@ namespace DradaRo
                 request.AddParameter("data", sBody);
 
             IRestResponse response = client.Execute(request);
-            if (response.ContentLength > 0)
+            if (!string.IsNullOrEmpty(response.Content))
             {
                 try
                 {
@@ -336,7 +336,7 @@ namespace DradaRo
             if (sBody != "")
                 request.AddBody(sBody);
             IRestResponse response = client.Execute(request);
-            if (response.ContentLength > 0)
+            if (!string.IsNullOrEmpty(response.Content))
             {
                 try
                 {

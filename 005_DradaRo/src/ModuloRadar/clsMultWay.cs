@@ -45,7 +45,7 @@ namespace ModuloRadar
   
             IRestResponse response = client.Execute(request);
 
-            if (response.ContentLength > 0)
+            if (!string.IsNullOrEmpty(response.Content))
             {
                 try
                 {

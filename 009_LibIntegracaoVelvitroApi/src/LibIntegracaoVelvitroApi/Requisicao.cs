@@ -240,9 +240,8 @@ namespace LibIntegracaoVelvitroApi
 
             if (response.StatusCode == System.Net.HttpStatusCode.OK)
             {
-                // A reply without a positive Content-Length is reported as an error even with
-                // status 200.
-                if (response.ContentLength > 0)
+                // An empty reply is reported as an error even with status 200.
+                if (!string.IsNullOrEmpty(response.Content))
                 {
                     try
                     {
