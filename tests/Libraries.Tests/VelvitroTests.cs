@@ -28,14 +28,16 @@ namespace Libraries.Tests
             }
         }
 
-        [Fact]
-        public void RegistraFluxo()
+        [Theory]
+        [InlineData("gravado")]
+        [InlineData("gravado em 2024-10-06")]
+        public void RegistraFluxo(string mensagem)
         {
             using (ServidorTeste srv = new ServidorTeste())
             {
-                srv.Resposta = "{\"code\":201,\"message\":\"gravado\"}";
+                srv.Resposta = "{\"code\":201,\"message\":\"" + mensagem + "\"}";
                 Movimento mov = new Movimento(7, "E", "M01", "2024-05-06 14:05:09", 2, "ABC1234", "aW1n");
-                Assert.Equal("gravado", new Requisicao().RegistraFluxo(mov, srv.Url + "/"));
+                Assert.Equal(mensagem, new Requisicao().RegistraFluxo(mov, srv.Url + "/"));
                 ServidorTeste.Pedido p = Assert.Single(srv.Pedidos);
                 Assert.Equal("/movimento/", p.Url);
                 Assert.Equal("Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("YOUR_USERNAME:YOUR_PASSWORD")), p.Headers["Authorization"]);

@@ -81,8 +81,8 @@ namespace LibIntegracaoVelvitroApi
             // on failure.
             var retPost = BasicPost(url, movimento.ToJson(),"S");
 
-            // Any "-1" substring counts as failure, including one inside a successful body.
-            if (!retPost.Contains("-1"))
+            // BasicPost marks a failure with a leading "-1#" or a trailing "#-1".
+            if (!retPost.StartsWith("-1#") && !retPost.EndsWith("#-1"))
             {
                 resultFluxo.ToObject(retPost);
                 if (resultFluxo.error == null)
