@@ -308,7 +308,8 @@ namespace SimpleLPR2.COM
 		
 		void cleanup ()
 		{
-			_lpr.Dispose ();
+			if (_lpr != null)
+				_lpr.Dispose ();
 		}
 		
 
