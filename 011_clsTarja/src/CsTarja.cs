@@ -174,9 +174,9 @@ namespace clsTarja
                 if (img[idx + 0] == bTag[0] && img[idx + 1] == bTag[1] &&
                     img[idx + 2] == bTag[2] && img[idx + 3] == bTag[3] &&
                     img[idx + 4] == bTag[4] && img[idx + 5] == bTag[5] &&
-                    img[idx + 6] == bTag[6])
+                    img[idx + 6] == bTag[6] && img[idx + 7] == bTag[7])
                 {
-                    iIdx = idx + 7;
+                    iIdx = idx + 8;
                     b = new Byte[img.Length - iIdx];
                     Array.Copy(img, iIdx, b, 0, b.Length);
                     break;
