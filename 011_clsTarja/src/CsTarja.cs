@@ -1498,7 +1498,11 @@ namespace clsTarja
                     if (swLog != null)
                     {
                         swLog.Close();
-                        File.Move(sLogOld, sCaminho + "\\" + Path.GetFileName(sLogOld));
+                        string sNewName = sCaminho + "\\" + Path.GetFileName(sLogOld);
+                        if (File.Exists(sNewName))
+                            File.Move(sLogOld, sNewName + "_");
+                        else
+                            File.Move(sLogOld, sNewName);
                     }
 
                     if (File.Exists(sFileName))
