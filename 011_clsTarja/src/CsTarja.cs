@@ -545,7 +545,8 @@ namespace clsTarja
                 else
                 {
                     sTxt = sTxt + "Local: " + cap.sLocal + " Faixa: " + cap.sFaixa + "\r\n";
-                    sTxt = sTxt + "Data inf.: " + cap.sData + " - Hora inf: " + sHoraInf.Substring(0, 2) + "h" + sHoraInf.Substring(3, 2) + "min" + sHoraInf.Substring(6, 2) + " seg ";
+                    string sHora = (sHoraInf != "") ? sHoraInf : cap.sHora;
+                    sTxt = sTxt + "Data inf.: " + cap.sData + " - Hora inf: " + sHora.Substring(0, 2) + "h" + sHora.Substring(3, 2) + "min" + sHora.Substring(6, 2) + " seg ";
                     if (!bTSimples) 
                         sTxt = sTxt + "- Data Verificação: " + cap.sDAfericao + "\r\n";
                     else
@@ -1061,7 +1062,8 @@ namespace clsTarja
                 string sTxt = "";
 
                 sTxt = sTxt + "Local: " + cap.sLocal + " Faixa rolagem: " + cap.sFaixa + "\r\n";
-                sTxt = sTxt + "Data inf.: " + cap.sData + " Hora inf: " + sHoraInf.Substring(0, 2) + "h" + sHoraInf.Substring(3, 2) + "min" + sHoraInf.Substring(6, 2) + " seg - ";
+                string sHora = (sHoraInf != "") ? sHoraInf : cap.sHora;
+                sTxt = sTxt + "Data inf.: " + cap.sData + " Hora inf: " + sHora.Substring(0, 2) + "h" + sHora.Substring(3, 2) + "min" + sHora.Substring(6, 2) + " seg - ";
                 if (!bTSimples)
                 {
                     sTxt = sTxt + " - Data Verificação: " + cap.sDAfericao + " - Nº Selo: " + cap.sSelo + "\r\n";
