@@ -507,7 +507,7 @@ namespace clsTarja
                         iTop = height - image.Height;
                     }
 
-                    gc.DrawImage(image, 0, iTop, width, height);
+                    gc.DrawImage(image, 0, iTop, width, height - iTop);
                 }
                 return newImage;
             }
