@@ -359,6 +359,7 @@ namespace clsTarja
                     sTxt = sTxt + "Local: " + cap.sLocal + " Faixa rolagem: " + cap.sFaixa + " Vel.Med: " + padL(cap.sVMedida.Trim(), 3, "0") + " km/h\r\n";
                     sTxt = sTxt + "Equip:: " + cap.sRadar + " Nº Aferição: " + cap.sCertificado;
                     sTxt = sTxt + "Data Aferição: " + cap.sDAfericao + "\r\n";
+                    sTxt = sTxt + "Data Infr.: " + cap.sData + " Hora Inf.: " + cap.sHora.Substring(0, 2) + "h" + cap.sHora.Substring(3, 2) + "min" + cap.sHora.Substring(6, 2) + "s ";
                 }
                 else
                 {
