@@ -1076,7 +1076,7 @@ namespace clsTarja
                 if (cap.sTipoInfracao == "2" && !cap.sEnquadramento.Contains("5746"))
                     sTxt = sTxt + "Tempo decorrido do inicio do sinal vermelho: " + cap.sTempoAvanco + " seg. \r\n";
                 if (cap.sTipoInfracao == "3" && !cap.sEnquadramento.Contains("5746"))
-                    sTxt = sTxt + "Tempo decorrido do inicio do sinal vermelho: " + cap.sTempoParada + " seg. \r\n";
+                    sTxt = sTxt + "Tempo de parada sobre a faixa de pedestres: " + cap.sTempoParada + " seg. \r\n";
 
                 string sEquip = (bRadar544 ? "ST-Speed Traffic" : "RTL-Red Traffic Light") + " Nº Série: " + cap.sRadar;
                 string sImagem = " - Nº Imagem: " + cap.sSequencia;
