@@ -213,7 +213,8 @@ namespace ClientIp12000
                     if (ms.Length < 1024)
                         sErro = "Erro (capImg): Captura Inválida...";
 
-                    return new Bitmap(ms);
+                    using (Bitmap bmp = new Bitmap(ms))
+                        return new Bitmap(bmp);
                 }
             }
             catch (Exception err)
