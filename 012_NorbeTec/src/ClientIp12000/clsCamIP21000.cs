@@ -111,7 +111,8 @@ namespace ClientIp12000
                         // Waits one second so the new stream can deliver frames before the first
                         // capture.
                         System.Threading.Thread.Sleep(1000);
-                        capImg("0");
+                        Image img = capImg("0");
+                        if (img != null) img.Dispose();
                         return true;
                     }
                     catch { }
