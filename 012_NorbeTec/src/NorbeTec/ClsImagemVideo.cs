@@ -38,7 +38,7 @@ namespace NorbeTec
         }
 
         /// <summary>
-        /// Always returns false, even on success; failures show only through _sErro and
+        /// Returns true when the video was opened and closed; failures show through _sErro and
         /// OnErroVideo. Indexes sPantime by position in newImage, so sPantime must be at least as
         /// long.
         /// </summary>
@@ -59,7 +59,7 @@ namespace NorbeTec
                             newImage[i] = null;
                         }
                     }
-                    fechavideo();
+                    bRet = fechavideo();
                 }
             }
             catch (Exception ex)
