@@ -785,7 +785,7 @@ namespace NorbeTec
                         {
                             // The newest buffered frame is compared with the oldest pending
                             // infraction to decide whether enough later footage has arrived.
-                            myImg = (VideoFrames)myFrames[myFrames.Count - 1];
+                            lock (lockRadar) myImg = (VideoFrames)myFrames[myFrames.Count - 1];
                             myImgIfr = (VideoFrames)myFmInfracoes[0];
 
                             int iPassou = (int)TempoDecorridoSeg(myImgIfr.tHora, myImg.tHora);
@@ -793,12 +793,17 @@ namespace NorbeTec
                             {
                                 // The infraction goes last in the list, which is where
                                 // ProcessandoVideo expects to find it.
-                                myFrames.Add(myImgIfr);
+                                ArrayList myVideo;
+                                lock (lockRadar)
+                                {
+                                    myFrames.Add(myImgIfr);
+                                    myVideo = (ArrayList)myFrames.Clone();
+                                }
 
 
                                 // Subscribers get a shallow copy, so trimming myFrames afterwards
                                 // does not empty the list being encoded.
-                                if (OnVideo != null) OnVideo((ArrayList)myFrames.Clone());
+                                if (OnVideo != null) OnVideo(myVideo);
                                 myFmInfracoes[0] = null;
                                 myImgIfr.bImg = null;
                                 myFmInfracoes.RemoveAt(0);
@@ -814,8 +819,8 @@ namespace NorbeTec
 
                 }
                 catch (Exception ex) { atualizaLog("Erro (ProcessandoFrames): " + ex.Message); }
-                // A 30 ms poll. myFrames and myFmInfracoes are plain ArrayLists and are read here
-                // without lockRadar.
+                // A 30 ms poll. myFmInfracoes is a plain ArrayList and is read here without
+                // lockRadar; myFrames is read and changed under it.
                 Thread.Sleep(30);
             }
             try
@@ -838,6 +843,7 @@ namespace NorbeTec
                 // it sleeping in 10 ms steps until a frame arrives.
                 while (bOk)
                 {
+                    lock (lockRadar)
                     if (myFrames.Count > 0)
                     {
                         if (myFrames[0] != null)
@@ -1774,7 +1780,7 @@ namespace NorbeTec
 
                         vFarmes.bImg = eventArgs.Frame;
                         vFarmes.tHora = DateTime.Now;;
-                        myFrames.Add(vFarmes);
+                        lock (lockRadar) myFrames.Add(vFarmes);
 
                         vFarmes.bImg = null;
                          
@@ -1821,7 +1827,7 @@ namespace NorbeTec
 
                         vFarmes.bImg = imageToByteArray((Bitmap)MsImgCap);
                         vFarmes.tHora = DateTime.Now;;
-                        myFrames.Add(vFarmes);
+                        lock (lockRadar) myFrames.Add(vFarmes);
 
                         vFarmes.bImg = null;
                     }
