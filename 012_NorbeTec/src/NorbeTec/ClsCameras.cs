@@ -2577,7 +2577,7 @@ namespace NorbeTec
                                     {
 
                                         byte[] Ob = null;
-                                        string[] s = VideoStreamCap.CGI.Split('@');
+                                        string[] s = VideoStreamCap.CGI.Replace("#", "@").Split('@');
                                         if (s.Length > 2)
                                         {
 
