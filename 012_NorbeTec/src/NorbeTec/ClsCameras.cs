@@ -496,8 +496,9 @@ namespace NorbeTec
             {
 
 
-                // The handler is attached again on every call, so each video adds one more
-                // subscription to cmdVideo.OnErroVideo.
+                // The handler is detached before it is attached, so cmdVideo.OnErroVideo keeps
+                // one subscription however many videos are made.
+                cmdVideo.OnErroVideo -= new ClsImagemVideo.ErroHandler(cmd_OnErroVideo);
                 cmdVideo.OnErroVideo += new ClsImagemVideo.ErroHandler(cmd_OnErroVideo);
 
                 ArrayList musVideo = (ArrayList)myVideo;
