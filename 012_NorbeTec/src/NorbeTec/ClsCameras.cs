@@ -2632,7 +2632,7 @@ namespace NorbeTec
 
 
 
-                                    if (OnCapturaCamera != null) OnCapturaCamera(bFoto);
+                                    if (OnCapturaCamera != null) OnCapturaCamera(vFarmes.bImg);
                                     if (OnCapturaCameraIdx != null)
                                     {
                                         if (vFarmes.bImg == null)
