@@ -1227,7 +1227,6 @@ namespace NorbeTec
                         //desaloca o buffer
                         ms.Close();
                         ms.Dispose();
-                        OImagem = new Bitmap(1, 1);
                         OImagem.Dispose();
                         OImagem = null;
                         bCameraOK = true;
