@@ -392,6 +392,7 @@ namespace NorbeTec
             Graphics g = Graphics.FromImage((Image)new_image);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
             g.DrawImage(image, 0, 0, new_width, new_height);
+            g.Dispose();
             return new_image;
         }
 
@@ -399,6 +400,7 @@ namespace NorbeTec
         {
             bool bRet = false;
             //tamnho Img
+            if (bmp != null) bmp.Dispose();
             bmp = new Bitmap(1, 1);
             try
             {
@@ -410,7 +412,9 @@ namespace NorbeTec
                     iTarja = 85;
                     if (cap.sTipoInfracao == "2") iTarja += 10;
                 }
+                Image bmpAnt = bmp;
                 bmp = byteToBitmap(imgP);
+                bmpAnt.Dispose();
                 // Rounds the scaled height up to the next even number, e.g. a 1280x1025 source
                 // scaled to width 800 gives 640.6, truncated to 640, which is already even; 641
                 // would become 642.
@@ -443,7 +447,9 @@ namespace NorbeTec
                 // The drawn image area is 6 pixels shorter than the even height worked out above.
                 // The bitmap is (iY - 6 + iTarja) tall, and that total keeps the parity of iY +
                 // iTarja.
+                bmpAnt = bmp;
                 bmp = resizeImage(bmp, iLargura, iY-6, iTarja);
+                bmpAnt.Dispose();
 
 
                 // Sequence and time fields are forced to zeros before the bar is drawn, so every
