@@ -222,7 +222,6 @@ namespace ClientIp12000
             {
                 sErro = "Erro (capImg): " + err.Message;
             }
-            sErro = "Erro (capImg): Falha Captura...";
             return null;
         }
 
