@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using ClientAPI32ocr;
 using Xunit;
@@ -45,6 +47,17 @@ public class OcrTests : IDisposable
         Assert.Equal("Erro:\r\nNão Licenciado!", ocr.sErro);
         Assert.False(ocr.bInicializado);
         Assert.Equal("", ocr.lerOcr(Path.Combine(sPasta, "placa.jpg"))[0]);
+    }
+
+    [Fact]
+    public void J19_lerOcr_leaves_the_bitmap_unlocked()
+    {
+        // a picture 640 wide or more is read through its locked bits; the caller can lock it again afterwards
+        using (Bitmap bmp = new Bitmap(640, 480, PixelFormat.Format24bppRgb))
+        {
+            new clsOcrLPR3().lerOcr(bmp);
+            bmp.UnlockBits(bmp.LockBits(new Rectangle(0, 0, 640, 480), ImageLockMode.ReadOnly, bmp.PixelFormat));
+        }
     }
 
     [Fact]

@@ -357,7 +357,8 @@ namespace ClientAPI32ocr
                     sourceRectangle = new Rectangle(0, 0, fileName.Width, fileName.Height);
                     bmd = fileName.LockBits(sourceRectangle, ImageLockMode.ReadOnly, fileName.PixelFormat);
 
-                    _curCands = _proc.analyze_C3(bmd.Scan0, (uint)bmd.Stride, (uint)fileName.Width, (uint)fileName.Height, 0.1140f, 0.5870f, 0.2990f);
+                    try { _curCands = _proc.analyze_C3(bmd.Scan0, (uint)bmd.Stride, (uint)fileName.Width, (uint)fileName.Height, 0.1140f, 0.5870f, 0.2990f); }
+                    finally { fileName.UnlockBits(bmd); }
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 
