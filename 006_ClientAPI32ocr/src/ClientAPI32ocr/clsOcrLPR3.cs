@@ -281,7 +281,7 @@ namespace ClientAPI32ocr
                     {
                         for (int i = 0; i < _curCands.Count; i++)
                         {
-                            if (_curCands[i].matches.Count > 1)
+                            if (_curCands[i].matches.Count > 0)
                             {
                                 if (bMelhorPlaca)
                                 {
@@ -374,7 +374,7 @@ namespace ClientAPI32ocr
                     {
                         for (int i = 0; i < _curCands.Count; i++)
                         {
-                            if (_curCands[i].matches.Count > 1)
+                            if (_curCands[i].matches.Count > 0)
                             {
 
                                 if (bMelhorPlaca)

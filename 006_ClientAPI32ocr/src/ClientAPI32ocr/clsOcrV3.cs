@@ -288,7 +288,7 @@ namespace ClientAPI32ocr
                     {
                         for (int i = 0; i < _curCands.Count; i++)
                         {
-                            if (_curCands[i].matches.Count > 1)
+                            if (_curCands[i].matches.Count > 0)
                             {
                                 cMatch = _curCands[i].matches[0];
                                 sPlacas[i] = cMatch.text.Replace("-", "");
@@ -339,7 +339,7 @@ namespace ClientAPI32ocr
                     {
                         for (int i = 0; i < _curCands.Count; i++)
                         {
-                            if (_curCands[i].matches.Count > 1)
+                            if (_curCands[i].matches.Count > 0)
                             {
                                 if (_curCands[i].matches[0].confidence > cMatch.confidence)
                                     cMatch = _curCands[i].matches[0];
