@@ -255,16 +255,21 @@ namespace ClientAPI32ocr
                     double proportion = 640.0 / (double)bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 640, (int)iHeight);
+                    Bitmap bmpRedim = bmpTemp;
                     if (b32bppRgb && (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+                    if (bmpRedim != bmpTemp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmpTemp);
+                    bmpTemp.Dispose();
                 }
                 else
                 {
+                    Bitmap bmpOrig = bmp;
                     if (b32bppRgb && (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmp, bmp.Width, bmp.Height, 0, 0, 0);
+                    if (bmpOrig != bmp) bmpOrig.Dispose();
                     _curCands = _proc.analyze(bmp);
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -318,6 +323,7 @@ namespace ClientAPI32ocr
             {
                 sErro = ex.Message;
             }
+            bmp.Dispose();
         }
 
         /// <summary>
@@ -339,10 +345,13 @@ namespace ClientAPI32ocr
                     double proportion = 640.0 / (double)fileName.Width;
                     double iHeight = proportion * fileName.Height;
                     Bitmap bmp = ResizeImage(ref fileName, 640, (int)iHeight);
+                    Bitmap bmpRedim = bmp;
                     if (b32bppRgb && (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmp, bmp.Width, bmp.Height, 0, 0, 0);
+                    if (bmpRedim != bmp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmp);
+                    bmp.Dispose();
                 }
                 else
                 {
@@ -455,10 +464,12 @@ namespace ClientAPI32ocr
                     double proportion = 640.0 / (double)bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 640, (int)iHeight);
+                    Bitmap bmpRedim = bmpTemp;
                     
                     if (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+                    if (bmpRedim != bmpTemp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmpTemp);
                     try { bmpTemp.Dispose(); bmpTemp = null; }
                     catch { }
@@ -468,10 +479,12 @@ namespace ClientAPI32ocr
                     double proportion = 1024.0 / (double)bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 1024, (int)iHeight);
+                    Bitmap bmpRedim = bmpTemp;
 
                     if (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 24bits, não compatíveis com a biblioteca SimpleLPR v3.2/4.0
                         Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+                    if (bmpRedim != bmpTemp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmpTemp);
 
                     if (bNegativo)
@@ -521,6 +534,7 @@ namespace ClientAPI32ocr
             {
                 string sErro = ex.Message;
             }
+            bmp.Dispose();
         }
 
         /// <summary>
