@@ -137,8 +137,9 @@ namespace ClientAPI32ocr
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                sErro = ex.Message;
             }
             return sOcr;
         }
@@ -417,7 +418,7 @@ namespace ClientAPI32ocr
             }
             catch (Exception ex)
             {
-                string sTexto = ex.Message;
+                sErro = ex.Message;
             }
             return sOcr;
         }
@@ -532,7 +533,7 @@ namespace ClientAPI32ocr
             }
             catch (Exception ex)
             {
-                string sErro = ex.Message;
+                sErro = ex.Message;
             }
             bmp.Dispose();
         }
