@@ -192,7 +192,9 @@ namespace ClientAPI32ocr
         public string lerOcr(byte[] byteArrayIn)
         {
             Bitmap myImage = (Bitmap)byteArrayToImage(byteArrayIn);
-            return lerOcr(myImage);
+            string sOcr = lerOcr(myImage);
+            myImage.Dispose();
+            return sOcr;
         }
 
 
@@ -240,9 +242,11 @@ namespace ClientAPI32ocr
                     double proportion = 640.0 / (double)bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 640, (int)iHeight);
+                    Bitmap bmpRedim = bmpTemp;
                     if (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+                    if (bmpRedim != bmpTemp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmpTemp);
 
                     try { bmpTemp.Dispose(); bmpTemp = null; }
@@ -253,10 +257,12 @@ namespace ClientAPI32ocr
                     double proportion = 1024.0 / (double)bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 1024, (int)iHeight);
+                    Bitmap bmpRedim = bmpTemp;
 
                     if (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 24bits, não compatíveis com a biblioteca SimpleLPR v3.2/4.0
                         Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+                    if (bmpRedim != bmpTemp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmpTemp);
 
                     if (bNegativo)
@@ -302,6 +308,7 @@ namespace ClientAPI32ocr
             {
                 string sTexto = ex.Message;
             }
+            bmp.Dispose();
         }
 
         public string lerOcr(Bitmap fileName)
@@ -314,10 +321,13 @@ namespace ClientAPI32ocr
                     double proportion = 640.0 / (double)fileName.Width;
                     double iHeight = proportion * fileName.Height;
                     Bitmap bmp = ResizeImage(ref fileName, 640, (int)iHeight);
+                    Bitmap bmpRedim = bmp;
                     if (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
                         Crop(ref bmp, bmp.Width, bmp.Height, 0, 0, 0);
+                    if (bmpRedim != bmp) bmpRedim.Dispose();
                     _curCands = _proc.analyze(bmp);
+                    bmp.Dispose();
                 }
                 else
                 {
