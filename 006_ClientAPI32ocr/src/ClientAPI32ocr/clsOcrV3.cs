@@ -183,8 +183,9 @@ namespace ClientAPI32ocr
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                sErro = ex.Message;
             }
             return "";
         }
@@ -306,7 +307,7 @@ namespace ClientAPI32ocr
             }
             catch (Exception ex)
             {
-                string sTexto = ex.Message;
+                sErro = ex.Message;
             }
             bmp.Dispose();
         }
@@ -363,7 +364,7 @@ namespace ClientAPI32ocr
             }
             catch (Exception ex)
             {
-                string sTexto = ex.Message;
+                sErro = ex.Message;
             }
             return "";
         }
