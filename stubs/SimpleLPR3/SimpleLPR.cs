@@ -35,6 +35,7 @@ namespace SimpleLPR3
     {
         byte[] productKey { set; }
         uint numSupportedCountries { get; }
+        string get_countryCode(uint id);
         void set_countryWeight(string id, float weight);
         void realizeCountryWeights();
         IProcessor createProcessor();
@@ -57,6 +58,11 @@ namespace SimpleLPR3
             public uint numSupportedCountries
             {
                 get { return 0; }
+            }
+
+            public string get_countryCode(uint id)
+            {
+                throw new ArgumentOutOfRangeException("id");
             }
 
             public void set_countryWeight(string id, float weight)

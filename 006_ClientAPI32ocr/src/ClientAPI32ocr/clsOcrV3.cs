@@ -145,7 +145,7 @@ namespace ClientAPI32ocr
                     _lpr.productKey = pk;
                     for (uint i = 0; i < _lpr.numSupportedCountries; ++i)
                     {
-                        string countryCode = "Brazil";
+                        string countryCode = _lpr.get_countryCode(i);
                         _lpr.set_countryWeight(countryCode, countryCode == "Brazil" ? 1f : 0f);
                     }
                     enumF = 0;
