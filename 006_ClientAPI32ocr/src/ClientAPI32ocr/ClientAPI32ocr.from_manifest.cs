@@ -146,14 +146,16 @@ namespace ClientAPI32ocr
 					return ss;
 				}
 			}
-			catch {}
+			catch (Exception ex) { sErro = ex.Message; }
 			return "";
 		}
 		
 		public string lerOcr(byte[] byteArrayIn)
 		{
            	Bitmap t = (Bitmap)byteArrayToImage(byteArrayIn);
-           	return lerOcr(t);
+           	string ss = lerOcr(t);
+           	t.Dispose();
+           	return ss;
 		}
 		
 		private Image byteArrayToImage(byte[] byteArrayIn)
@@ -181,11 +183,16 @@ namespace ClientAPI32ocr
 					double p = 640 / (double)bitmap.Width;
 					p *= bitmap.Height;
 		           	Bitmap b = this.ResizeImage(ref bitmap, 640, (int)p);
+		           	Bitmap bRedim = b;
 		           	
 					if (b.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref b, b.Width, b.Height, 0, 0, 0);
+					if (bRedim != b) bRedim.Dispose();
 		           	_curCands = _proc.analyze(b, 120);
+		           	b.Dispose();
 				} else {
+           			Bitmap bOrig = bitmap;
            			if (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bitmap, bitmap.Width, bitmap.Height, 0, 0, 0);
+           			if (bOrig != bitmap) bOrig.Dispose();
            			_curCands = _proc.analyze(bitmap, 120);
 				}
 				
@@ -207,8 +214,9 @@ namespace ClientAPI32ocr
 						
 			}
 			catch (Exception ex) {
-				String d = ex.Message;
+				sErro = ex.Message;
 			}
+			bitmap.Dispose();
 		}
 		
 		/// <summary>
@@ -224,9 +232,12 @@ namespace ClientAPI32ocr
 						double p = 640 / (double)fileName.Width;
 						p *= fileName.Height;
 			           	Bitmap b = this.ResizeImage(ref fileName, 640, (int)p);
+			           	Bitmap bRedim = b;
 			           	if (b.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref b, b.Width, b.Height, 0, 0, 0);
+			           	if (bRedim != b) bRedim.Dispose();
 			           	
 			           	_curCands = _proc.analyze(b, 120);
+			           	b.Dispose();
 					} else {
 			           	if (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
 			           	_curCands = _proc.analyze(fileName, 120);
@@ -249,7 +260,7 @@ namespace ClientAPI32ocr
 							
 				}
 				catch (Exception ex) {
-					String d = ex.Message;
+					sErro = ex.Message;
 				}
            	return "";
 		}
