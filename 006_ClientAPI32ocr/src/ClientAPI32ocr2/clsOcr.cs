@@ -225,7 +225,9 @@ namespace ClientAPI32ocr2
         public string lerOcr(byte[] byteArrayIn)
         {
             Bitmap Clone = (Bitmap)this.byteArrayToImage(byteArrayIn);
-            return lerOcr(Clone);
+            string sRetorno = lerOcr(Clone);
+            Clone.Dispose();
+            return sRetorno;
         }
         /// <summary>
         /// The stream is left open because a GDI+ image read from a stream needs that stream for
@@ -291,6 +293,7 @@ namespace ClientAPI32ocr2
                     iX *= Clone.Height;
 
                     System.Drawing.Bitmap r = ResizeImage(ref Clone, 640, (int)iX);
+                    System.Drawing.Bitmap rRedim = r;
 
                 
                         // Crop at full size with zero offsets only converts the image to
@@ -298,6 +301,7 @@ namespace ClientAPI32ocr2
                         // this normally runs.
                         if (r.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
 			            	Crop(ref r, r.Width, r.Height, 0, 0, 0);
+                        if (rRedim != r) rRedim.Dispose();
 
 
                         _curCands = _proc.analyze(r, 120);
@@ -318,9 +322,11 @@ namespace ClientAPI32ocr2
                         iX *= Clone.Height;
 
                         System.Drawing.Bitmap r = ResizeImage(ref Clone, 1024, (int)iX);
+                        System.Drawing.Bitmap rRedim = r;
 
 			 if (r.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
 			            	Crop(ref r, r.Width, r.Height, 0, 0, 0);
+                        if (rRedim != r) rRedim.Dispose();
 
 
                         _curCands = _proc.analyze(r, 120);
@@ -362,6 +368,7 @@ namespace ClientAPI32ocr2
             {
                 String sErr123 = err.Message;
             }
+            Clone.Dispose();
 
         }
 
@@ -384,12 +391,15 @@ namespace ClientAPI32ocr2
                         iX *= fileName.Height;
 
                         System.Drawing.Bitmap r = ResizeImage(ref fileName, 640, (int)iX);
+                        System.Drawing.Bitmap rRedim = r;
 
                         if (r.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
 			            	Crop(ref r, r.Width, r.Height, 0, 0, 0);
+                        if (rRedim != r) rRedim.Dispose();
 
 
                         _curCands = _proc.analyze(r, 120);
+                        r.Dispose();
                         
                     }
                     else
