@@ -39,7 +39,7 @@ public class Supervisor : IDisposable
         foreach (string s in Segmentos.Concat(Batidas))
             File.Delete(Path.Combine(Path.GetTempPath(), s));
         File.Delete(ArquivoLog);
-        string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../007_ClienteNMetrologico/bin/Debug"));
+        string bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../ClienteNMetrologico/bin/Debug"));
         try
         {
             Host.Abrir(() => { Environment.CurrentDirectory = bin; return Form = new FrmCliente(); });
