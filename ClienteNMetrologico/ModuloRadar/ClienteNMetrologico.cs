@@ -190,7 +190,7 @@ namespace ModuloRadar
         /// This runs on the transfer thread. Every exception is swallowed, so a failed connect or
         /// send leaves no trace for the caller.
         /// </summary>
-        private void SendFileToServerByThread1A(object fileNameWithPathObj)
+        private void SendFileToServerByThread1A(object imageDataObj)
         {
             try
             {
@@ -204,11 +204,11 @@ namespace ModuloRadar
                     // The byte array is the same object the caller passed in; it is not copied.
                     // The caller must not change or reuse that buffer until the transfer has
                     // finished.
-                    ClientF1A.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1A.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
                 // This only clears the local parameter. The caller's array and the client's
                 // reference to it are not affected.
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -272,7 +272,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1B(object fileNameWithPathObj)
+        private void SendFileToServerByThread1B(object imageDataObj)
         {
             try
             {
@@ -283,9 +283,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1B.jpg";
                     ClientF1B.SetFileName(NameImage);
-                    ClientF1B.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1B.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -345,7 +345,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1C(object fileNameWithPathObj)
+        private void SendFileToServerByThread1C(object imageDataObj)
         {
             try
             {
@@ -354,9 +354,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1C.jpg";
                     ClientF1C.SetFileName(NameImage);
-                    ClientF1C.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1C.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -427,7 +427,7 @@ namespace ModuloRadar
             }
         }
 
-        private  void SendFileToServerByThread1aD(object fileNameWithPathObj)
+        private  void SendFileToServerByThread1aD(object imageDataObj)
         {
             try
             {
@@ -438,9 +438,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1D.jpg";
                     ClientF1aD.SetFileName(NameImage);
-                    ClientF1aD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1aD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -500,7 +500,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1bD(object fileNameWithPathObj)
+        private void SendFileToServerByThread1bD(object imageDataObj)
         {
             try
             {
@@ -509,9 +509,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1D.jpg";
                     ClientF1bD.SetFileName(NameImage);
-                    ClientF1bD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1bD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -567,7 +567,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1cD(object fileNameWithPathObj)
+        private void SendFileToServerByThread1cD(object imageDataObj)
         {
             try
             {
@@ -576,9 +576,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1D.jpg";
                     ClientF1cD.SetFileName(NameImage);
-                    ClientF1cD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1cD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -634,7 +634,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1dD(object fileNameWithPathObj)
+        private void SendFileToServerByThread1dD(object imageDataObj)
         {
             try
             {
@@ -643,9 +643,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1dD.jpg";
                     ClientF1dD.SetFileName(NameImage);
-                    ClientF1dD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1dD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -701,7 +701,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread1eD(object fileNameWithPathObj)
+        private void SendFileToServerByThread1eD(object imageDataObj)
         {
             try
             {
@@ -710,9 +710,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem1eD.jpg";
                     ClientF1eD.SetFileName(NameImage);
-                    ClientF1eD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF1eD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -773,7 +773,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2A(object fileNameWithPathObj)
+        private void SendFileToServerByThread2A(object imageDataObj)
         {
             try
             {
@@ -782,9 +782,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2A.jpg";
                     ClientF2A.SetFileName(NameImage);
-                    ClientF2A.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2A.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -838,7 +838,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2B(object fileNameWithPathObj)
+        private void SendFileToServerByThread2B(object imageDataObj)
         {
             try
             {
@@ -847,9 +847,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2B.jpg";
                     ClientF2B.SetFileName(NameImage);
-                    ClientF2B.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2B.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -902,7 +902,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2C(object fileNameWithPathObj)
+        private void SendFileToServerByThread2C(object imageDataObj)
         {
             try
             {
@@ -911,9 +911,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2C.jpg";
                     ClientF2C.SetFileName(NameImage);
-                    ClientF2C.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2C.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -966,7 +966,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2aD(object fileNameWithPathObj)
+        private void SendFileToServerByThread2aD(object imageDataObj)
         {
             try
             {
@@ -975,9 +975,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2aD.jpg";
                     ClientF2aD.SetFileName(NameImage);
-                    ClientF2aD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2aD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1029,7 +1029,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2bD(object fileNameWithPathObj)
+        private void SendFileToServerByThread2bD(object imageDataObj)
         {
             try
             {
@@ -1038,9 +1038,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2bD.jpg";
                     ClientF2bD.SetFileName(NameImage);
-                    ClientF2bD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2bD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1092,7 +1092,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2cD(object fileNameWithPathObj)
+        private void SendFileToServerByThread2cD(object imageDataObj)
         {
             try
             {
@@ -1101,9 +1101,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2D.jpg";
                     ClientF2cD.SetFileName(NameImage);
-                    ClientF2cD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2cD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1155,7 +1155,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2dD(object fileNameWithPathObj)
+        private void SendFileToServerByThread2dD(object imageDataObj)
         {
             try
             {
@@ -1164,9 +1164,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2dD.jpg";
                     ClientF2dD.SetFileName(NameImage);
-                    ClientF2dD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2dD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1218,7 +1218,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread2eD(object fileNameWithPathObj)
+        private void SendFileToServerByThread2eD(object imageDataObj)
         {
             try
             {
@@ -1227,9 +1227,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem2eD.jpg";
                     ClientF2eD.SetFileName(NameImage);
-                    ClientF2eD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF2eD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1283,7 +1283,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3A(object fileNameWithPathObj)
+        private void SendFileToServerByThread3A(object imageDataObj)
         {
             try
             {
@@ -1292,9 +1292,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3A.jpg";
                     ClientF3A.SetFileName(NameImage);
-                    ClientF3A.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3A.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1345,7 +1345,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3B(object fileNameWithPathObj)
+        private void SendFileToServerByThread3B(object imageDataObj)
         {
             try
             {
@@ -1354,9 +1354,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3B.jpg";
                     ClientF3B.SetFileName(NameImage);
-                    ClientF3B.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3B.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1408,7 +1408,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3C(object fileNameWithPathObj)
+        private void SendFileToServerByThread3C(object imageDataObj)
         {
             try
             {
@@ -1417,9 +1417,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3C.jpg";
                     ClientF3C.SetFileName(NameImage);
-                    ClientF3C.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3C.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1471,7 +1471,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3aD(object fileNameWithPathObj)
+        private void SendFileToServerByThread3aD(object imageDataObj)
         {
             try
             {
@@ -1480,9 +1480,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3aD.jpg";
                     ClientF3aD.SetFileName(NameImage);
-                    ClientF3aD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3aD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1532,7 +1532,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3bD(object fileNameWithPathObj)
+        private void SendFileToServerByThread3bD(object imageDataObj)
         {
             try
             {
@@ -1541,9 +1541,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3bD.jpg";
                     ClientF3bD.SetFileName(NameImage);
-                    ClientF3bD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3bD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1595,7 +1595,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3cD(object fileNameWithPathObj)
+        private void SendFileToServerByThread3cD(object imageDataObj)
         {
             try
             {
@@ -1604,9 +1604,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3cD.jpg";
                     ClientF3cD.SetFileName(NameImage);
-                    ClientF3cD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3cD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1656,7 +1656,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3dD(object fileNameWithPathObj)
+        private void SendFileToServerByThread3dD(object imageDataObj)
         {
             try
             {
@@ -1665,9 +1665,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3dD.jpg";
                     ClientF3dD.SetFileName(NameImage);
-                    ClientF3dD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3dD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1717,7 +1717,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread3eD(object fileNameWithPathObj)
+        private void SendFileToServerByThread3eD(object imageDataObj)
         {
             try
             {
@@ -1726,9 +1726,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem3eD.jpg";
                     ClientF3eD.SetFileName(NameImage);
-                    ClientF3eD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF3eD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1782,7 +1782,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4A(object fileNameWithPathObj)
+        private void SendFileToServerByThread4A(object imageDataObj)
         {
             try
             {
@@ -1791,9 +1791,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4A.jpg";
                     ClientF4A.SetFileName(NameImage);
-                    ClientF4A.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4A.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1844,7 +1844,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4B(object fileNameWithPathObj)
+        private void SendFileToServerByThread4B(object imageDataObj)
         {
             try
             {
@@ -1853,9 +1853,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4B.jpg";
                     ClientF4B.SetFileName(NameImage);
-                    ClientF4B.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4B.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1908,7 +1908,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4C(object fileNameWithPathObj)
+        private void SendFileToServerByThread4C(object imageDataObj)
         {
             try
             {
@@ -1917,9 +1917,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4C.jpg";
                     ClientF4C.SetFileName(NameImage);
-                    ClientF4C.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4C.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -1970,7 +1970,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4aD(object fileNameWithPathObj)
+        private void SendFileToServerByThread4aD(object imageDataObj)
         {
             try
             {
@@ -1979,9 +1979,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4aD.jpg";
                     ClientF4aD.SetFileName(NameImage);
-                    ClientF4aD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4aD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -2031,7 +2031,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4bD(object fileNameWithPathObj)
+        private void SendFileToServerByThread4bD(object imageDataObj)
         {
             try
             {
@@ -2040,9 +2040,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4bD.jpg";
                     ClientF4bD.SetFileName(NameImage);
-                    ClientF4bD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4bD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -2094,7 +2094,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4cD(object fileNameWithPathObj)
+        private void SendFileToServerByThread4cD(object imageDataObj)
         {
             try
             {
@@ -2103,9 +2103,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4cD.jpg";
                     ClientF4cD.SetFileName(NameImage);
-                    ClientF4cD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4cD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -2156,7 +2156,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4dD(object fileNameWithPathObj)
+        private void SendFileToServerByThread4dD(object imageDataObj)
         {
             try
             {
@@ -2165,9 +2165,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4dD.jpg";
                     ClientF4dD.SetFileName(NameImage);
-                    ClientF4dD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4dD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
@@ -2217,7 +2217,7 @@ namespace ModuloRadar
                 }
             }
         }
-        private void SendFileToServerByThread4eD(object fileNameWithPathObj)
+        private void SendFileToServerByThread4eD(object imageDataObj)
         {
             try
             {
@@ -2226,9 +2226,9 @@ namespace ModuloRadar
                 {
                     string NameImage = "Imagem4eD.jpg";
                     ClientF4eD.SetFileName(NameImage);
-                    ClientF4eD.SendFileToServer((byte[])fileNameWithPathObj, NameImage);
+                    ClientF4eD.SendFileToServer((byte[])imageDataObj, NameImage);
                 }
-                fileNameWithPathObj = null;
+                imageDataObj = null;
             }
             catch
             {
