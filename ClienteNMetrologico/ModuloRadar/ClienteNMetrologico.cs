@@ -106,9 +106,7 @@ namespace ModuloRadar
         /// </summary>
         public string getNameClient()
         {
-            string sNamePC = "";
-            sNamePC = Environment.MachineName;
-            return sNamePC;
+            return Environment.MachineName;
         }
 
         private void conectNetImagem1A()
