@@ -32,16 +32,16 @@ namespace DradaRo
                 // The plate is put into the query string without URL encoding. The date is always
                 // today's local date.
                 apiUrl = apiUrl + "/Placas?sPlaca=" + sPlaca + "&sData=" + String.Format("{0:yyyy-MM-dd}", DateTime.Now);
-                string xxTesteGet = GetRest(apiUrl);
+                string sRetorno = GetRest(apiUrl);
                 // Any reply longer than one character is treated as an error text and stored in
                 // sErro. Only the exact reply "1" returns true. A null reply throws, and the catch
                 // returns false.
-                if (xxTesteGet.Length > 1)
+                if (sRetorno.Length > 1)
                 {
-                    sErro = xxTesteGet;
+                    sErro = sRetorno;
                     return false;
                 }
-                return xxTesteGet == "1";
+                return sRetorno == "1";
             } catch (Exception ex)
             {
                 sErro = "Erro: " + ex.Message;
