@@ -174,11 +174,11 @@ namespace DradaRo
                             // A "result" key takes priority. Otherwise the code needs "codigo",
                             // "mensagem" and "placa", and a missing one throws into the outer
                             // catch.
-                            content = ((object)joResponse["result"]).ToString();
+                            content = joResponse["result"].ToString();
                             return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                         }
                         catch { }
-                        content = ((object)joResponse["codigo"]).ToString() + "\r\n" + ((object)joResponse["mensagem"]).ToString() + "\r\n" + ((object)joResponse["placa"]).ToString();
+                        content = joResponse["codigo"].ToString() + "\r\n" + joResponse["mensagem"].ToString() + "\r\n" + joResponse["placa"].ToString();
                         return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                     }
                     catch (Exception ex)
@@ -230,11 +230,11 @@ namespace DradaRo
                     JObject joResponse = JObject.Parse(content);
                     try
                     {
-                        content = ((object)joResponse["result"]).ToString();
+                        content = joResponse["result"].ToString();
                         return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                     }
                     catch { }
-                    content = ((object)joResponse["codigo"]).ToString() + "\r\n" + ((object)joResponse["mensagem"]).ToString() + "\r\n" + ((object)joResponse["placa"]).ToString();
+                    content = joResponse["codigo"].ToString() + "\r\n" + joResponse["mensagem"].ToString() + "\r\n" + joResponse["placa"].ToString();
                     return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                 }
                 catch (Exception ex)
@@ -265,11 +265,11 @@ namespace DradaRo
                     JObject joResponse = JObject.Parse(content);
                     try
                     {
-                        content = ((object)joResponse["result"]).ToString();
+                        content = joResponse["result"].ToString();
                         return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                     }
                     catch { }
-                    content = ((object)joResponse["codigo"]).ToString() + "\r\n" + ((object)joResponse["mensagem"]).ToString() + "\r\n" + ((object)joResponse["placa"]).ToString();
+                    content = joResponse["codigo"].ToString() + "\r\n" + joResponse["mensagem"].ToString() + "\r\n" + joResponse["placa"].ToString();
                     return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                 }
                 catch (Exception ex)
@@ -309,11 +309,11 @@ namespace DradaRo
                     JObject joResponse = JObject.Parse(content);
                     try
                     {
-                        content = ((object)joResponse["result"]).ToString();
+                        content = joResponse["result"].ToString();
                         return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                     }
                     catch { }
-                    content = ((object)joResponse["codigo"]).ToString() + "\r\n" + ((object)joResponse["mensagem"]).ToString() + "\r\n" + ((object)joResponse["placa"]).ToString();
+                    content = joResponse["codigo"].ToString() + "\r\n" + joResponse["mensagem"].ToString() + "\r\n" + joResponse["placa"].ToString();
                     return content + "\r\n" + response.StatusDescription + "\r\n" + response.ResponseStatus.ToString();
                 }
                 catch (Exception ex)
