@@ -85,7 +85,7 @@ namespace ModuloRadar
         }
 
 
-        private string passage(string captime, string strPlate, byte[] imgagePath, string lane_key)
+        private string passage(string captime, string strPlate, byte[] bImagem, string lane_key)
         {
             try
             {
@@ -105,8 +105,7 @@ namespace ModuloRadar
                 ByteArrayContent fd = new ByteArrayContent(jsonBytes);
                 form.Add(fd, "passage", "passage");
 
-                var array = imgagePath;
-                var content = new ByteArrayContent(array);
+                var content = new ByteArrayContent(bImagem);
                     content.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
                     form.Add(content, "images[0]", "image");
                 
