@@ -227,11 +227,11 @@ namespace ModuloRadar
                 // with the timestamp and sCanal this makes the file name, so two passages on the
                 // same channel in the same millisecond share a name and the later write replaces
                 // the earlier one.
-                string iMilis = "0000" + dSist.Millisecond.ToString();
-                iMilis = iMilis.Substring(iMilis.Length - 4, 4);
+                string sMilis = "0000" + dSist.Millisecond.ToString();
+                sMilis = sMilis.Substring(sMilis.Length - 4, 4);
                 // The name begins with the local date and time. The ordinal sort in the retry loop
                 // therefore orders files by capture order, and sCanal only breaks ties.
-                string sNome = sFile + @"Fluxo_" + DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + iMilis + sCanal + @".flu";
+                string sNome = sFile + @"Fluxo_" + DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + sMilis + sCanal + @".flu";
                 Thread thEnviaOFL = new Thread(() => gravaArquivo(sNome, sDados));
                 thEnviaOFL.Priority = ThreadPriority.Normal;
                 thEnviaOFL.IsBackground = true;
