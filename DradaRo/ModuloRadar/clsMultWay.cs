@@ -214,7 +214,7 @@ namespace ModuloRadar
         {
             try
             {
-                string sFile = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\OffLineMW\";
+                string sPasta = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\OffLineMW\";
                 string[] sDados = new string[4];
                 sDados[0] = sKey;
                 sDados[1] = DtHr.ToString("yyyy-MM-dd HH:mm:ss.fff");
@@ -231,7 +231,7 @@ namespace ModuloRadar
                 sMilis = sMilis.Substring(sMilis.Length - 4, 4);
                 // The name begins with the local date and time. The ordinal sort in the retry loop
                 // therefore orders files by capture order, and sCanal only breaks ties.
-                string sNome = sFile + @"Fluxo_" + DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + sMilis + sCanal + @".flu";
+                string sNome = sPasta + @"Fluxo_" + DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + sMilis + sCanal + @".flu";
                 Thread thEnviaOFL = new Thread(() => gravaArquivo(sNome, sDados));
                 thEnviaOFL.Priority = ThreadPriority.Normal;
                 thEnviaOFL.IsBackground = true;
@@ -300,13 +300,13 @@ namespace ModuloRadar
 
         private void enviaMw()
         {
-            string sFile = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\OffLineMW";
+            string sPasta = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\OffLineMW";
             string strErroOld = "";
             while (!bSair)
             {
-                if (Directory.Exists(sFile))
+                if (Directory.Exists(sPasta))
                 {
-                    string[] FilesToMove = System.IO.Directory.GetFiles(sFile, "*.flu");
+                    string[] FilesToMove = System.IO.Directory.GetFiles(sPasta, "*.flu");
                     if ((FilesToMove != null) && (FilesToMove.Length > 0))
                     {
                         // The ordinal sort is followed by iteration from the end, so the newest
