@@ -306,15 +306,15 @@ namespace ModuloRadar
             {
                 if (Directory.Exists(sPasta))
                 {
-                    string[] FilesToMove = System.IO.Directory.GetFiles(sPasta, "*.flu");
-                    if ((FilesToMove != null) && (FilesToMove.Length > 0))
+                    string[] sArquivos = System.IO.Directory.GetFiles(sPasta, "*.flu");
+                    if ((sArquivos != null) && (sArquivos.Length > 0))
                     {
                         // The ordinal sort is followed by iteration from the end, so the newest
                         // file is sent first and a backlog drains newest-first.
-                        Array.Sort(FilesToMove);
-                        for (int i = 0; i < FilesToMove.Length; i++)
+                        Array.Sort(sArquivos);
+                        for (int i = 0; i < sArquivos.Length; i++)
                         {
-                            string file = FilesToMove[FilesToMove.Length - (i + 1)];
+                            string file = sArquivos[sArquivos.Length - (i + 1)];
                             try
                             {
                                 // A file can disappear between the listing and this point, because
