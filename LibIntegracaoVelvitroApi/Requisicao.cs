@@ -164,15 +164,15 @@ namespace LibIntegracaoVelvitroApi
 
             try
             {
-                var iRestResponse = client.Execute(request);
+                var response = client.Execute(request);
 
-                if (iRestResponse.IsSuccessful)
-                    return (iRestResponse.Content); //RESPOSTA OK
+                if (response.IsSuccessful)
+                    return (response.Content); //RESPOSTA OK
                 else
                 {
                     // With no key, a failed reply loses its body and becomes the bare "-1" below.
                     if (sKey != null)
-                        return "-1#" + iRestResponse.Content;
+                        return "-1#" + response.Content;
                 }
             }
             catch (Exception erro)
