@@ -247,22 +247,22 @@ namespace LibIntegracaoVelvitroApi
                     {
                         // Removes backslashes and outer quotes so a JSON object sent as an escaped
                         // string parses as an object.
-                        var sJason = response.Content.Replace("\\", "").Replace("\"{", "{").Replace("}\"", "}");
-                        var jsonDoc = Newtonsoft.Json.Linq.JObject.Parse(sJason);
+                        var sRetorno = response.Content.Replace("\\", "").Replace("\"{", "{").Replace("}\"", "}");
+                        var jsonDoc = Newtonsoft.Json.Linq.JObject.Parse(sRetorno);
 
                         try
                         {
                             // A missing "codigo" or "mensagem" is ignored, and the whole cleaned
                             // body is returned instead.
-                            sJason = jsonDoc["codigo"].ToString();
-                            if (sJason == "-1")
-                                sJason = jsonDoc["mensagem"].ToString();
+                            sRetorno = jsonDoc["codigo"].ToString();
+                            if (sRetorno == "-1")
+                                sRetorno = jsonDoc["mensagem"].ToString();
                         }
                         catch
                         {
 
                         }
-                        return sJason;
+                        return sRetorno;
                     }
                     catch (Exception ex)
                     {
