@@ -61,8 +61,7 @@ namespace LibIntegracaoVelvitroApi
             }
             catch (Exception e)
             {
-                var erro = "Erro: " + e.Message;
-                return erro + "#-1: ";
+                return "Erro: " + e.Message + "#-1: ";
             }
         }
 
@@ -100,9 +99,7 @@ namespace LibIntegracaoVelvitroApi
 
             var username = "YOUR_USERNAME";
             var password = "YOUR_PASSWORD";
-            var authorization = Convert.ToBase64String(System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(username + ":" + password));
-
-            return authorization;
+            return Convert.ToBase64String(System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(username + ":" + password));
         }
 
         /// <summary>
@@ -138,8 +135,7 @@ namespace LibIntegracaoVelvitroApi
 
             // The Uri constructor throws on a malformed url; this happens before the try block, so
             // it reaches the caller.
-            var u = new Uri(url);
-            client.BaseUrl = u;
+            client.BaseUrl = new Uri(url);
             // A timeout of -1 means a request can wait with no time limit.
             client.Timeout = -1;
 
