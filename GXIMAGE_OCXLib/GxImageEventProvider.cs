@@ -56,9 +56,9 @@ namespace GXIMAGE_OCXLib {
             }
         }
         
-        public void ImageUpdate(int newval) {
+        public void ImageUpdate(int errcode) {
             if ((m_ImageUpdateDelegate != null)) {
-                m_ImageUpdateDelegate(newval);
+                m_ImageUpdateDelegate(errcode);
             }
         }
         
@@ -131,11 +131,11 @@ namespace GXIMAGE_OCXLib {
         /// </summary>
         private void Init() {
             ComTypes.IConnectionPoint pConnectionPoint = null;
-            System.Guid tmp = new System.Guid(new byte[] { 219, 150, 110, 248, 54, 238, 179, 66, 147, 35, 1, 63, 181, 172, 41, 211 });
+            System.Guid eventsInterfaceId = new System.Guid(new byte[] { 219, 150, 110, 248, 54, 238, 179, 66, 147, 35, 1, 63, 181, 172, 41, 211 });
             // If the container does not support this interface, the call fails and the provider
             // stays uninitialized.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pConnectionPoint);
-            this.m_ConnectionPoint = ((ComTypes.IConnectionPoint)(pConnectionPoint));
+            m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out pConnectionPoint);
+            this.m_ConnectionPoint = pConnectionPoint;
             this.m_aEventSinkHelpers = new global::System.Collections.ArrayList();
         }
 
@@ -614,11 +614,11 @@ namespace GXIMAGE_OCXLib {
         }
         
         /// <summary>
-        /// The cast throws if obj does not implement IConnectionPointContainer. No connection is
+        /// The cast throws if control does not implement IConnectionPointContainer. No connection is
         /// made here. That waits for the first add.
         /// </summary>
-        public _DGxImageEvents_EventProvider(object obj) {
-            this.m_ConnectionPointContainer = ((ComTypes.IConnectionPointContainer)(obj));
+        public _DGxImageEvents_EventProvider(object control) {
+            this.m_ConnectionPointContainer = ((ComTypes.IConnectionPointContainer)(control));
         }
         
         /// <summary>
