@@ -7,8 +7,8 @@ namespace GXIMAGE_OCXLib
 	// Generated from IDL definition of interface: "_DGxImageEvents"
 	[ComImport()]
 	[Guid("F86E96DB-EE36-42B3-9323-013FB5AC29D3")]
-	[TypeLibType(4096)]
-	[InterfaceType(2)]
+	[TypeLibType(TypeLibTypeFlags.FDispatchable)]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface _DGxImageEvents
 	{
 
