@@ -288,8 +288,7 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetCharacter", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetCharacter( tipindex);
-        return result;
+        return ocx.GetCharacter( tipindex);
     }
 
     /// <summary>
@@ -300,16 +299,14 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("FindEngine", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.FindEngine( ref name);
-        return result;
+        return ocx.FindEngine( ref name);
     }
 
     public virtual int FindNextEngine(ref string name)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("FindNextEngine", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.FindNextEngine( ref name);
-        return result;
+        return ocx.FindNextEngine( ref name);
     }
 
     /// <summary>
@@ -320,88 +317,77 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ReadPlate", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.ReadPlate();
-        return result;
+        return ocx.ReadPlate();
     }
 
     public virtual int SetProperty(string name,string value)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetProperty", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.SetProperty( name, value);
-        return result;
+        return ocx.SetProperty( name, value);
     }
 
     public virtual int GetProperty(string name,ref string value)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetProperty", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetProperty( name, ref value);
-        return result;
+        return ocx.GetProperty( name, ref value);
     }
 
     public virtual int SetIntProperty(string name,int value)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetIntProperty", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.SetIntProperty( name, value);
-        return result;
+        return ocx.SetIntProperty( name, value);
     }
 
     public virtual int GetIntProperty(string name,ref int value)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetIntProperty", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetIntProperty( name, ref value);
-        return result;
+        return ocx.GetIntProperty( name, ref value);
     }
 
     public virtual int SaveProperties(string name)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SaveProperties", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.SaveProperties( name);
-        return result;
+        return ocx.SaveProperties( name);
     }
 
     public virtual string GetErrorString()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetErrorString", AxHost.ActiveXInvokeKind.MethodInvoke);
-        string result = ocx.GetErrorString();
-        return result;
+        return ocx.GetErrorString();
     }
 
     public virtual int GetErrorCode()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetErrorCode", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetErrorCode();
-        return result;
+        return ocx.GetErrorCode();
     }
 
     public virtual string GetPlateText()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateText", AxHost.ActiveXInvokeKind.MethodInvoke);
-        string result = ocx.GetPlateText();
-        return result;
+        return ocx.GetPlateText();
     }
 
     public virtual int GetPlateConfidence()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateConfidence", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetPlateConfidence();
-        return result;
+        return ocx.GetPlateConfidence();
     }
 
     public virtual int GetPlateType()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateType", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetPlateType();
-        return result;
+        return ocx.GetPlateType();
     }
 
     /// <summary>
@@ -412,40 +398,35 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateFrameD", AxHost.ActiveXInvokeKind.MethodInvoke);
-        object result = ocx.GetPlateFrameD();
-        return result;
+        return ocx.GetPlateFrameD();
     }
 
     public virtual object GetPlateColorsD()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateColorsD", AxHost.ActiveXInvokeKind.MethodInvoke);
-        object result = ocx.GetPlateColorsD();
-        return result;
+        return ocx.GetPlateColorsD();
     }
 
     public virtual string FindEngineD()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("FindEngineD", AxHost.ActiveXInvokeKind.MethodInvoke);
-        string result = ocx.FindEngineD();
-        return result;
+        return ocx.FindEngineD();
     }
 
     public virtual string FindNextEngineD()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("FindNextEngineD", AxHost.ActiveXInvokeKind.MethodInvoke);
-        string result = ocx.FindNextEngineD();
-        return result;
+        return ocx.FindNextEngineD();
     }
 
     public virtual string GetPropertyD(string name)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPropertyD", AxHost.ActiveXInvokeKind.MethodInvoke);
-        string result = ocx.GetPropertyD( name);
-        return result;
+        return ocx.GetPropertyD( name);
     }
 
     /// <summary>
@@ -456,8 +437,7 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Connect", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.Connect( imgsource, sourcehandle);
-        return result;
+        return ocx.Connect( imgsource, sourcehandle);
     }
 
     /// <summary>
@@ -478,16 +458,14 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetError", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetError( ref errcode, ref errmsg);
-        return result;
+        return ocx.GetError( ref errcode, ref errmsg);
     }
 
     public virtual int GetPlate(ref string ptext,ref int confidence,ref int type)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlate", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetPlate( ref ptext, ref confidence, ref type);
-        return result;
+        return ocx.GetPlate( ref ptext, ref confidence, ref type);
     }
 
     /// <summary>
@@ -498,41 +476,36 @@ public class AxCmanprOCX : System.Windows.Forms.AxHost
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateFrame", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetPlateFrame( ref x1, ref y1, ref x2, ref y2, ref x3, ref y3, ref x4, 
+        return ocx.GetPlateFrame( ref x1, ref y1, ref x2, ref y2, ref x3, ref y3, ref x4, 
         ref y4);
-        return result;
     }
 
     public virtual int GetPlateColors(ref int bkcolor,ref int color)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetPlateColors", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetPlateColors( ref bkcolor, ref color);
-        return result;
+        return ocx.GetPlateColors( ref bkcolor, ref color);
     }
 
     public virtual int GetNTips()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetNTips", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetNTips();
-        return result;
+        return ocx.GetNTips();
     }
 
     public virtual int GetTip(int tipindex)
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetTip", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetTip( tipindex);
-        return result;
+        return ocx.GetTip( tipindex);
     }
 
     public virtual int GetNCharacters()
     {
         if (ocx == null)
             throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetNCharacters", AxHost.ActiveXInvokeKind.MethodInvoke);
-        int result = ocx.GetNCharacters();
-        return result;
+        return ocx.GetNCharacters();
     }
 
     /// <summary>
