@@ -537,7 +537,7 @@ namespace AxGXIMAGE_OCXLib
                 }
                 // The control returns an OLE picture, which GetPictureFromIPicture converts into a
                 // managed Image.
-                return ((System.Drawing.Image)(System.Windows.Forms.AxHost.GetPictureFromIPicture(this.ocx.ImageOLEPicture)));
+                return System.Windows.Forms.AxHost.GetPictureFromIPicture(this.ocx.ImageOLEPicture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace AxGXIMAGE_OCXLib
                 if ((this.ocx == null)) {
                     throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ViewOLEPicture", System.Windows.Forms.AxHost.ActiveXInvokeKind.PropertyGet);
                 }
-                return ((System.Drawing.Image)(System.Windows.Forms.AxHost.GetPictureFromIPicture(this.ocx.ViewOLEPicture)));
+                return System.Windows.Forms.AxHost.GetPictureFromIPicture(this.ocx.ViewOLEPicture);
             }
         }
         
@@ -574,7 +574,7 @@ namespace AxGXIMAGE_OCXLib
                 }
                 // The colour travels as a uint OLE colour (see ComAliasName), so it is converted
                 // on both get and set.
-                return ((System.Drawing.Color)(System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.LineColor)));
+                return System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.LineColor);
             }
             set {
                 if ((this.ocx == null)) {
@@ -592,7 +592,7 @@ namespace AxGXIMAGE_OCXLib
                 if ((this.ocx == null)) {
                     throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LineBkColor", System.Windows.Forms.AxHost.ActiveXInvokeKind.PropertyGet);
                 }
-                return ((System.Drawing.Color)(System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.LineBkColor)));
+                return System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.LineBkColor);
             }
             set {
                 if ((this.ocx == null)) {
@@ -849,7 +849,7 @@ namespace AxGXIMAGE_OCXLib
                             && this.PropsValid())) {
                     // The control stores colours as OLE colour values, so they are converted to
                     // and from System.Drawing.Color at this boundary.
-                    return ((System.Drawing.Color)(System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.BackColor)));
+                    return System.Windows.Forms.AxHost.GetColorFromOleColor(this.ocx.BackColor);
                 }
                 return base.BackColor;
             }
