@@ -895,32 +895,28 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ImagePosToViewPosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ImagePosToViewPosV(xi, yi);
-            return retVal;
+            return this.ocx.ImagePosToViewPosV(xi, yi);
         }
 
         public virtual int HMirrorImage() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("HMirrorImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.HMirrorImage();
-            return retVal;
+            return this.ocx.HMirrorImage();
         }
         
         public virtual int VMirrorImage() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("VMirrorImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.VMirrorImage();
-            return retVal;
+            return this.ocx.VMirrorImage();
         }
 
         public virtual int RotateImage(int degree) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("RotateImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.RotateImage(degree);
-            return retVal;
+            return this.ocx.RotateImage(degree);
         }
 
         /// <summary>
@@ -931,8 +927,7 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CreateImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.CreateImage(image, format, xSize, ySize, sLine);
-            return retVal;
+            return this.ocx.CreateImage(image, format, xSize, ySize, sLine);
         }
         
         /// <summary>
@@ -943,56 +938,49 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ScreenPosToImagePos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ScreenPosToImagePos(xsc, ysc, ref xi, ref yi);
-            return retVal;
+            return this.ocx.ScreenPosToImagePos(xsc, ysc, ref xi, ref yi);
         }
         
         public virtual int CopyImage() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CopyImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.CopyImage();
-            return retVal;
+            return this.ocx.CopyImage();
         }
         
         public virtual int PasteImage() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("PasteImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.PasteImage();
-            return retVal;
+            return this.ocx.PasteImage();
         }
         
         public virtual int ClearImage() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ClearImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ClearImage();
-            return retVal;
+            return this.ocx.ClearImage();
         }
         
         public virtual int SaveView(string filename, GXIMAGE_OCXLib.enumFileFormat type) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SaveView", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.SaveView(filename, type);
-            return retVal;
+            return this.ocx.SaveView(filename, type);
         }
         
         public virtual int CopyView() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("CopyView", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.CopyView();
-            return retVal;
+            return this.ocx.CopyView();
         }
         
         public virtual int SetIntProperty(string name, int value) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetIntProperty", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.SetIntProperty(name, value);
-            return retVal;
+            return this.ocx.SetIntProperty(name, value);
         }
         
         /// <summary>
@@ -1002,8 +990,7 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetIntProperty", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.GetIntProperty(name, ref value);
-            return retVal;
+            return this.ocx.GetIntProperty(name, ref value);
         }
         
         /// <summary>
@@ -1013,80 +1000,70 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LoadFromMem", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.LoadFromMem(buffer, pixelformat);
-            return retVal;
+            return this.ocx.LoadFromMem(buffer, pixelformat);
         }
         
         public virtual int ImagePosToScreenPos(int xi, int yi, ref int xsc, ref int ysc) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ImagePosToScreenPos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ImagePosToScreenPos(xi, yi, ref xsc, ref ysc);
-            return retVal;
+            return this.ocx.ImagePosToScreenPos(xi, yi, ref xsc, ref ysc);
         }
         
         public virtual int ClearDrawing() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ClearDrawing", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ClearDrawing();
-            return retVal;
+            return this.ocx.ClearDrawing();
         }
         
         public virtual int DrawLine(int x1, int y1, int x2, int y2) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("DrawLine", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.DrawLine(x1, y1, x2, y2);
-            return retVal;
+            return this.ocx.DrawLine(x1, y1, x2, y2);
         }
         
         public virtual int MoveTo(int x, int y) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("MoveTo", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.MoveTo(x, y);
-            return retVal;
+            return this.ocx.MoveTo(x, y);
         }
         
         public virtual int LineTo(int x, int y) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LineTo", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.LineTo(x, y);
-            return retVal;
+            return this.ocx.LineTo(x, y);
         }
         
         public virtual int ScreenPosToViewPos(int xsc, int ysc, ref int xv, ref int yv) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ScreenPosToViewPos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ScreenPosToViewPos(xsc, ysc, ref xv, ref yv);
-            return retVal;
+            return this.ocx.ScreenPosToViewPos(xsc, ysc, ref xv, ref yv);
         }
         
         public virtual int ViewPosToScreenPos(int xv, int yv, ref int xsc, ref int ysc) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ViewPosToScreenPos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ViewPosToScreenPos(xv, yv, ref xsc, ref ysc);
-            return retVal;
+            return this.ocx.ViewPosToScreenPos(xv, yv, ref xsc, ref ysc);
         }
         
         public virtual int ViewPosToImagePos(int xv, int yv, ref int xi, ref int yi) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ViewPosToImagePos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ViewPosToImagePos(xv, yv, ref xi, ref yi);
-            return retVal;
+            return this.ocx.ViewPosToImagePos(xv, yv, ref xi, ref yi);
         }
         
         public virtual int ImagePosToViewPos(int xi, int yi, ref int xv, ref int yv) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ImagePosToViewPos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ImagePosToViewPos(xi, yi, ref xv, ref yv);
-            return retVal;
+            return this.ocx.ImagePosToViewPos(xi, yi, ref xv, ref yv);
         }
         
         public virtual void LockImage() {
@@ -1107,88 +1084,77 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetErrorString", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string retVal = this.ocx.GetErrorString();
-            return retVal;
+            return this.ocx.GetErrorString();
         }
         
         public virtual int GetErrorCode() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetErrorCode", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.GetErrorCode();
-            return retVal;
+            return this.ocx.GetErrorCode();
         }
 
         public virtual string GetProperty(string name) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetProperty", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string retVal = this.ocx.GetProperty(name);
-            return retVal;
+            return this.ocx.GetProperty(name);
         }
         
         public virtual object ScreenPosToImagePosV(int xsc, int ysc) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ScreenPosToImagePosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ScreenPosToImagePosV(xsc, ysc);
-            return retVal;
+            return this.ocx.ScreenPosToImagePosV(xsc, ysc);
         }
         
         public virtual object ImagePosToScreenPosV(int xi, int yi) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ImagePosToScreenPosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ImagePosToScreenPosV(xi, yi);
-            return retVal;
+            return this.ocx.ImagePosToScreenPosV(xi, yi);
         }
         
         public virtual object ScreenPosToViewPosV(int xsc, int ysc) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ScreenPosToViewPosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ScreenPosToViewPosV(xsc, ysc);
-            return retVal;
+            return this.ocx.ScreenPosToViewPosV(xsc, ysc);
         }
         
         public virtual object ViewPosToScreenPosV(int xv, int yv) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ViewPosToScreenPosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ViewPosToScreenPosV(xv, yv);
-            return retVal;
+            return this.ocx.ViewPosToScreenPosV(xv, yv);
         }
         
         public virtual object ViewPosToImagePosV(int xv, int yv) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ViewPosToImagePosV", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            object retVal = this.ocx.ViewPosToImagePosV(xv, yv);
-            return retVal;
+            return this.ocx.ViewPosToImagePosV(xv, yv);
         }
         
         public virtual int Connect(int imgsource, int sourcehandle) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("Connect", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.Connect(imgsource, sourcehandle);
-            return retVal;
+            return this.ocx.Connect(imgsource, sourcehandle);
         }
         
         public virtual int GetImageSource() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetImageSource", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.GetImageSource();
-            return retVal;
+            return this.ocx.GetImageSource();
         }
         
         public virtual int GetSourceHandle() {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetSourceHandle", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.GetSourceHandle();
-            return retVal;
+            return this.ocx.GetSourceHandle();
         }
         
         public virtual void UpdateImage() {
@@ -1202,24 +1168,21 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("LoadImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.LoadImage(filename);
-            return retVal;
+            return this.ocx.LoadImage(filename);
         }
         
         public virtual int SaveImage(string filename, GXIMAGE_OCXLib.enumFileFormat type) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SaveImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.SaveImage(filename, type);
-            return retVal;
+            return this.ocx.SaveImage(filename, type);
         }
 
         public virtual int ConvertImage(GXIMAGE_OCXLib.enumFormat format, int xSize, int ySize, int sLine) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("ConvertImage", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.ConvertImage(format, xSize, ySize, sLine);
-            return retVal;
+            return this.ocx.ConvertImage(format, xSize, ySize, sLine);
         }
         
         /// <summary>
@@ -1229,24 +1192,21 @@ namespace AxGXIMAGE_OCXLib
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetError", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.GetError(ref errcode, ref errmsg);
-            return retVal;
+            return this.ocx.GetError(ref errcode, ref errmsg);
         }
 
         public virtual int SetZoomPos(int x, int y) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetZoomPos", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.SetZoomPos(x, y);
-            return retVal;
+            return this.ocx.SetZoomPos(x, y);
         }
         
         public virtual int SetWindowRect(int left, int top, int right, int bottom) {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("SetWindowRect", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int retVal = this.ocx.SetWindowRect(left, top, right, bottom);
-            return retVal;
+            return this.ocx.SetWindowRect(left, top, right, bottom);
         }
 
         /// <summary>
