@@ -76,25 +76,25 @@ namespace clsCarmen {
         /// An empty array returns true with no plates; a null array or null sPlaca is caught and
         /// returns false.
         /// </summary>
-        public bool processaLista(Byte[] sImagem, ref string[] sPlaca) {
+        public bool processaLista(Byte[] bytesImagem, ref string[] sPlaca) {
             try {
-                if (sImagem.Length > 0) {
+                if (bytesImagem.Length > 0) {
                     if (!bInicializado) iniCarmen();
 
-                    Img.LoadFromMem(sImagem, 0);
+                    Img.LoadFromMem(bytesImagem, 0);
 
                     // Starts at -1 so the first plate found lands at index 0; a picture with no
                     // plates leaves sPlaca untouched and still returns true.
-                    int count = -1;
+                    int iPlaca = -1;
 
-                    for (bool find = Anpr.FindFirst(Img); find; find = Anpr.FindNext()) {
-                        count++;
+                    for (bool bAchou = Anpr.FindFirst(Img); bAchou; bAchou = Anpr.FindNext()) {
+                        iPlaca++;
                         // Grows the array one slot at a time only when the next plate index
                         // reaches its end, so existing entries are kept and a caller's larger
                         // array is filled from index 0 without shrinking; slots past the last
                         // plate found keep their old values.
-                        if (count == sPlaca.Length) Array.Resize(ref sPlaca, count + 1);
-                        sPlaca[count] = Anpr.GetText();
+                        if (iPlaca == sPlaca.Length) Array.Resize(ref sPlaca, iPlaca + 1);
+                        sPlaca[iPlaca] = Anpr.GetText();
                     }
                 }
 
