@@ -78,7 +78,7 @@ namespace SimpleLPR2.COM
 		/// <returns>An element instance that includes the <tt>glyph</tt>,
 		/// its <tt>confidence</tt>, and its bounding-box in the original image.</returns>
 		/// <param name="id">The zero-based character index.</param>
-		public IElement get_element (int id) { SimpleLPR2.Element ret = _elements[id]; return new Element (ret); }
+		public IElement get_element (int id) { return new Element (_elements[id]); }
 		
 		/// <summary>
 		/// Keeps a reference to the candidate's list rather than a copy; numElements and
@@ -154,7 +154,7 @@ namespace SimpleLPR2.COM
 		/// <param name="id">Zero-based ID of the candidate. </param>
 		/// <returns>A candidate instance containing the decoded string.
 		/// </returns>
-		public ICandidate get_candidate (int id) { SimpleLPR2.Candidate ret = _candidates[id]; return new Candidate (ret); }
+		public ICandidate get_candidate (int id) { return new Candidate (_candidates[id]); }
 		
 		/// <summary>
 		/// Internal constructor for setting up the lists. 
@@ -206,11 +206,10 @@ namespace SimpleLPR2.COM
 			// Every Int32 is reinterpreted as UInt32 without a check, so a negative width, height,
 			// stride or maxCharHeight reaches the engine as a very large value (-1 becomes
 			// 4294967295).
-			List<SimpleLPR2.Candidate> cands = _proc.analyze ((IntPtr)pImgData, (UInt32)widthStep, (UInt32)width, (UInt32)height, (UInt32)maxCharHeight);
+			List<SimpleLPR2.Candidate> cands = _proc.analyze (pImgData, (UInt32)widthStep, (UInt32)width, (UInt32)height, (UInt32)maxCharHeight);
             // The engine's list is wrapped without copying, so the Candidates object reads the
             // same list the engine returned.
-            ICandidates ret = new Candidates (cands);
-			return ret;
+			return new Candidates (cands);
 		}
 
 		/// <summary>
@@ -225,8 +224,7 @@ namespace SimpleLPR2.COM
 			// The bitmap is handed straight to the engine; its pixel format and locking are the
 			// engine's concern, not this wrapper's.
 			List<SimpleLPR2.Candidate> cands = _proc.analyze (img, (UInt32)maxCharHeight);
-            ICandidates ret = new Candidates (cands);
-			return ret;
+			return new Candidates (cands);
 		}
 		
         /// <summary>
@@ -242,8 +240,7 @@ namespace SimpleLPR2.COM
 			// Same unchecked Int32 to UInt32 casts as analyze; the three weights pass through
 			// unchanged and in the same order.
 			List<SimpleLPR2.Candidate> cands = _proc.analyze_C3 (pImgData, (UInt32)widthStep, (UInt32)width, (UInt32)height, (UInt32)maxCharHeight, fWeight0, fWeight1, fWeight2);
-			ICandidates ret = new Candidates (cands);
-			return ret;
+			return new Candidates (cands);
 		}
 
         /// <summary>
@@ -259,8 +256,7 @@ namespace SimpleLPR2.COM
 			// Same unchecked casts as analyze_C3; only the engine call differs, so the two methods
 			// must keep matching parameter lists.
 			List<SimpleLPR2.Candidate> cands = _proc.analyze_C4 (pImgData, (UInt32)widthStep, (UInt32)width, (UInt32)height, (UInt32)maxCharHeight, fWeight0, fWeight1, fWeight2);
-			ICandidates ret = new Candidates (cands);
-			return ret;
+			return new Candidates (cands);
 		}
 
 		/// <summary>
@@ -274,8 +270,7 @@ namespace SimpleLPR2.COM
 			// The path is passed as given; a file that is missing or cannot be read is reported by
 			// the engine, not checked here.
 			List<SimpleLPR2.Candidate> cands = _proc.analyze (imgPath, (UInt32)maxCharHeight);
-            ICandidates ret = new Candidates (cands);
-			return ret;
+			return new Candidates (cands);
 		}
 		
 		internal Processor (SimpleLPR2.IProcessor proc) { _proc = proc; }
@@ -415,8 +410,7 @@ namespace SimpleLPR2.COM
 			// Each processor wraps its own engine processor and must be disposed separately from
 			// this object.
 			SimpleLPR2.IProcessor proc = _lpr.createProcessor ();
-            IProcessor ret = new Processor (proc);
-			return ret;
+			return new Processor (proc);
 		}
 		
 		/// <summary>
