@@ -129,7 +129,7 @@ namespace clsTarja
             tmp.bImg = null;
             tmp.bImgP = null;
             tmp.bImgPB = null;
-            object o = (object)tmp;
+            object o = tmp;
             Byte[] b = null;
 
             BinaryFormatter formatter = new BinaryFormatter();
@@ -160,7 +160,7 @@ namespace clsTarja
             }
             finally
             {
-                if (stream != null) ((IDisposable)stream).Dispose();
+                if (stream != null) stream.Dispose();
             }
         }
 
@@ -1512,14 +1512,14 @@ namespace clsTarja
                         swLog = new System.IO.StreamWriter(sFileName, true, System.Text.Encoding.Default);
                     else
                     {
-                        string[] fs = Directory.GetFiles(sLogPath, sEquipamento + "*.txt");
-                        for (int idx = 0; idx < fs.Length; idx++)
+                        string[] files = Directory.GetFiles(sLogPath, sEquipamento + "*.txt");
+                        for (int idx = 0; idx < files.Length; idx++)
                         {
-                            string sNewName = sCaminho + "\\" + Path.GetFileName(fs[idx]);
+                            string sNewName = sCaminho + "\\" + Path.GetFileName(files[idx]);
                             if (File.Exists(sNewName))
-                                File.Move(fs[idx], sNewName + "_");
+                                File.Move(files[idx], sNewName + "_");
                             else
-                                File.Move(fs[idx], sNewName);
+                                File.Move(files[idx], sNewName);
 
                         }
 
