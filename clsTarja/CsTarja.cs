@@ -166,7 +166,7 @@ namespace clsTarja
 
         public static byte[] getCapturaRadar(byte[] img)
         {
-            byte[] b = null;
+            byte[] bCaptura = null;
             byte[] bTag = Encoding.UTF8.GetBytes("RENRAREX");
             int iIdx = -1;
             for (int idx = Math.Max(0, img.Length - 2480); idx < img.Length - 7; idx++)
@@ -177,12 +177,12 @@ namespace clsTarja
                     img[idx + 6] == bTag[6] && img[idx + 7] == bTag[7])
                 {
                     iIdx = idx + 8;
-                    b = new Byte[img.Length - iIdx];
-                    Array.Copy(img, iIdx, b, 0, b.Length);
+                    bCaptura = new Byte[img.Length - iIdx];
+                    Array.Copy(img, iIdx, bCaptura, 0, bCaptura.Length);
                     break;
                 }
             }
-            return b;
+            return bCaptura;
         }
 
         public bool infrator(string sTipo, string sVal, string sLim, string sLimAut, string sMedi)
@@ -344,7 +344,7 @@ namespace clsTarja
 
         public Image GravaTarja(CapturaRadar cap, System.Drawing.Image img, int iTamTarja, string sFont, int iTamFont, bool bEncima, int iLar = 0, int iAlt = 0, bool bRsize = true, bool bVelocidadeOperando = true, bool bModoAvalicao = false, bool bPanB = false, string sHoraInf = "", string sTempoVideo = "")
         {
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -462,14 +462,14 @@ namespace clsTarja
 
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
                         iPosY = img.Height + 7;
                     }
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, true);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, true);
                 }
                 else
                 {
@@ -487,7 +487,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
 
@@ -525,7 +525,7 @@ namespace clsTarja
         {
 
             string sLat = (cap.sLongitude != "-0,00000000") ? (" - Latitude: " + cap.sLatitude + " / Longitude: " + cap.sLongitude) : "";
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -684,7 +684,7 @@ namespace clsTarja
 
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
@@ -692,7 +692,7 @@ namespace clsTarja
                     }
                     if (sVideoHraFrames != "" && !bTSimples) iPosY += 10;
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, true);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, true);
                 }
                 else
                 {
@@ -710,7 +710,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
 
@@ -719,7 +719,7 @@ namespace clsTarja
         {
 
             string sLat = (cap.sLongitude != "-0,00000000") ? (" - Latitude: " + cap.sLatitude + " / Longitude: " + cap.sLongitude) : "";
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -881,14 +881,14 @@ namespace clsTarja
 
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
                         iPosY = img.Height + 7;
                     }
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, false);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, false);
                 }
                 else
                 {
@@ -907,7 +907,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
         // GravaTarja - Tarca de Jalteria.
@@ -919,7 +919,7 @@ namespace clsTarja
         {
 
             string sLat = (cap.sLongitude != "-0,00000000") ? (" - Latitude: " + cap.sLatitude + " / Longitude: " + cap.sLongitude) : "";
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -999,14 +999,14 @@ namespace clsTarja
 
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
                         iPosY = img.Height + 7;
                     }
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, true);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, true);
                 }
                 else
                 {
@@ -1025,7 +1025,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
 
@@ -1033,7 +1033,7 @@ namespace clsTarja
         public Image GravaTarjaConversaoOk(CapturaRadar cap, System.Drawing.Image img, int iTamTarja, string sFont, int iTamFont, bool bEncima, int iLar = 0, int iAlt = 0, bool bRsize = true, bool bVelocidadeOperando = true, bool bModoAvalicao = false, bool bPanB = false, string sHoraInf = "", string sTempoVideo = "", string sVideoHraFrames="")
         {
             string sLat = (cap.sLongitude != "-0,00000000") ? (" - Latitude: " + cap.sLatitude + " / Longitude: " + cap.sLongitude) : "";
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -1155,14 +1155,14 @@ namespace clsTarja
                     sTxt += "- Modo: Teste equipamento, inválido para autuação.";
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
                         iPosY = img.Height + 7;
                     }
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, true);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, true);
 
                 }
                 else
@@ -1181,7 +1181,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
 
@@ -1262,7 +1262,7 @@ namespace clsTarja
         public Image GravaTarjaConversao(ref CapturaRadar cap, System.Drawing.Image img, int iTamTarja, string sFont, int iTamFont, bool bEncima, int iLar = 0, int iAlt = 0, bool bRsize = true, bool bVelocidadeOperando = true, bool bModoAvalicao = false, bool bPanB = false, string sHoraInf = "", string sTempoVideo = "", string sVideoHraFrames = "")
         {
             string sLat = (cap.sLongitude != "-0,00000000") ? (" - Latitude: " + cap.sLatitude + " / Longitude: " + cap.sLongitude) : "";
-            System.Drawing.Image img2 = null;
+            System.Drawing.Image imgComTarja = null;
             if (iLar == 0) iLar = img.Width;
             if (iAlt == 0) iAlt = img.Height;
             _SErro = null;
@@ -1452,14 +1452,14 @@ namespace clsTarja
 
                 if (bRsize)
                 {
-                    img2 = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
+                    imgComTarja = cs.ResizeImage(ref img, iLar, iAlt + iTamTarja, bEncima);
                     int iPosY = 7;
                     if (!bEncima)
                     {
                         iPosY = img.Height + 7;
                     }
 
-                    cs.EscreveTarja(ref img2, sTxt, sFont, iTamFont, 5, iPosY, true);
+                    cs.EscreveTarja(ref imgComTarja, sTxt, sFont, iTamFont, 5, iPosY, true);
 
                 }
                 else
@@ -1478,7 +1478,7 @@ namespace clsTarja
             {
                 _SErro = e.Message;
             }
-            return img2;
+            return imgComTarja;
 
         }
 
