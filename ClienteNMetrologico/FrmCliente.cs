@@ -801,15 +801,15 @@ namespace ClienteNMetrologico
         /// <summary>
         /// Método para comprimir a imagem
         /// </summary>
-        /// <param name="inputPath">Bytes da imagem original</param>
+        /// <param name="inputBytes">Bytes da imagem original</param>
         /// <param name="quality">Qualidade (0-100), onde 100 é a melhor qualidade</param>
         /// <returns>Bytes da imagem comprimida, ou os originais em caso de erro</returns>
-        private byte[] CompressImage(byte[] inputPath, long quality = 75)
+        private byte[] CompressImage(byte[] inputBytes, long quality = 75)
         {
             try
             {
                 // Abre a imagem original
-                using (Image originalImage = new Bitmap(new MemoryStream(inputPath)))
+                using (Image originalImage = new Bitmap(new MemoryStream(inputBytes)))
                 {
                     // Obtém o encoder JPEG
                     ImageCodecInfo jpegEncoder = GetEncoder(ImageFormat.Jpeg);
@@ -832,7 +832,7 @@ namespace ClienteNMetrologico
             {
                 atualizaLog("Erro (CompressImage): " + ex.Message);
             }
-            return inputPath;
+            return inputBytes;
 
 
 
