@@ -877,7 +877,7 @@ namespace ClienteNMetrologico
                                         // compressed images are accepted.
                                         bImg = Decompress(bImg);
 
-                                        using (var image2 = new MemoryStream())
+                                        using (var thumbStream = new MemoryStream())
                                         {
 
                                             try
@@ -894,10 +894,10 @@ namespace ClienteNMetrologico
                                                 var imageHeight = imgOriginal.Height;
                                                 if (!_Reduz)
                                                 {
-                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                                    bImg = CompressImage(image2.ToArray(), 80);
+                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(thumbStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                    bImg = CompressImage(thumbStream.ToArray(), 80);
 
-                                                    bImg = image2.ToArray();
+                                                    bImg = thumbStream.ToArray();
                                                 }
                                                 else
                                                 {
@@ -908,8 +908,8 @@ namespace ClienteNMetrologico
                                                     // 800; e.g. a 1600x1200 image becomes 800x600.
                                                     imageHeight = (int)(((double)imageWidth / imgOriginal.Width) * imageHeight);
 
-                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(image2, System.Drawing.Imaging.ImageFormat.Jpeg);
-                                                    bImg = CompressImage(image2.ToArray(), 75);
+                                                    using (Image thumb = imgOriginal.GetThumbnailImage(imageWidth, imageHeight, null, new System.IntPtr())) thumb.Save(thumbStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                                                    bImg = CompressImage(thumbStream.ToArray(), 75);
 
 
 
@@ -976,7 +976,7 @@ namespace ClienteNMetrologico
                                             {
                                                 atualizaLog("Erro (mem-enviaMw): " + ex1.Message);
                                             }
-                                            image2.Close();
+                                            thumbStream.Close();
                                         }
                                     }
                                 }
