@@ -93,7 +93,7 @@ namespace ClienteNMetrologico
             this.Text = "Cliente Não Metrológico Faixa 1,2,3 4 (V: 200220804) Dual  - V: 20025.05.05";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmCliente_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.FrmCliente_Load);
             this.Shown += new System.EventHandler(this.FrmCliente_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();

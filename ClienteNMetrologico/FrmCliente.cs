@@ -254,7 +254,7 @@ namespace ClienteNMetrologico
         }
 
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void FrmCliente_Load(object sender, EventArgs e)
         {
 
             // Writes Cam.png into a named block and reads it back at startup.
