@@ -351,9 +351,9 @@ namespace ClienteNMetrologico
                 Directory.CreateDirectory(sDir);
 
 
-            init2();
+            iniServidores();
         }
-        private void init2()
+        private void iniServidores()
         {
             Boolean FocoETH = true;
 
