@@ -1035,15 +1035,13 @@ namespace ClienteNMetrologico
 
         private void serverSk_OnRead(Socket soc)
         {
-            string x = serverSk.ReceivedText;
-            trataDadosSemaforo(x);
+            trataDadosSemaforo(serverSk.ReceivedText);
 
         }
 
 
         private void serverSk_OnListen()
         {
-            string x = "";
         }
 
 
