@@ -261,8 +261,8 @@ namespace ClienteNMetrologico
             SharedMemory smcheck = new SharedMemory("ImagemA5", 6231040);
 
             smcheck.Write(File.ReadAllBytes(".\\Cam.png"));
-            string sRes1 = null;
-            byte[] bImgControleD = smcheck.getMem(ref sRes1);
+            string sErro = null;
+            byte[] bImgControleD = smcheck.getMem(ref sErro);
 
             atualizaLog("Iniciando Sistema...");
             try
