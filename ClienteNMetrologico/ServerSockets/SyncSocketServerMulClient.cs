@@ -100,9 +100,9 @@ namespace ServerSockets.Synchronous.UsingByteArray
             catch { }
         }
 
-        private void RecebeCliente(object obj)
+        private void RecebeCliente(object oCliente)
         {
-            Socket cliente = (Socket)obj;
+            Socket cliente = (Socket)oCliente;
             try
             {
                 // The client identifier comes first, then name and bytes of each file.
