@@ -548,13 +548,13 @@ namespace ClienteNMetrologico
             {
                 liga(false);
                 Thread.Sleep(10);
-                byte[] bBufImg = new byte[6], bBufImg2 = new byte[item.Length - 6];
-                Array.Copy(item, 0, bBufImg, 0, bBufImg.Length);
-                Array.Copy(item, 6, bBufImg2, 0, bBufImg2.Length);
-                atualizaLog("Captura Z1 IDX: " + Encoding.ASCII.GetString(bBufImg));
-                updImage(Encoding.ASCII.GetString(bBufImg), 1, bBufImg2);
+                byte[] bBufIdx = new byte[6], bImagem = new byte[item.Length - 6];
+                Array.Copy(item, 0, bBufIdx, 0, bBufIdx.Length);
+                Array.Copy(item, 6, bImagem, 0, bImagem.Length);
+                atualizaLog("Captura Z1 IDX: " + Encoding.ASCII.GetString(bBufIdx));
+                updImage(Encoding.ASCII.GetString(bBufIdx), 1, bImagem);
 
-                string sIDX = Convert.ToInt64(Encoding.ASCII.GetString(bBufImg)).ToString();
+                string sIDX = Convert.ToInt64(Encoding.ASCII.GetString(bBufIdx)).ToString();
                 string sIdx2 = "";
                 if (sIDXOldFx.Length > 6) sIdx2 = sIDXOldFx.Substring(0, sIDXOldFx.Length - 6);
                 if ((sIdx2 + sIDX) != sIDXOldFx) //Loop 2
@@ -579,7 +579,7 @@ namespace ClienteNMetrologico
                         string[] sDados = new string[6];
                         sDados[0] = sKey;
                         sDados[1] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                        sDados[2] = Convert.ToBase64String(bBufImg2);
+                        sDados[2] = Convert.ToBase64String(bImagem);
                         if (bApiEsp)
                         {
                             sDados[3] = iCanal.ToString();
@@ -763,11 +763,11 @@ namespace ClienteNMetrologico
             try
             {
                 Thread.Sleep(10);
-                byte[] bBufImg = new byte[6], bBufImg2 = new byte[item.Length - 6];
-                Array.Copy(item, 0, bBufImg, 0, bBufImg.Length);
-                Array.Copy(item, 6, bBufImg2, 0, bBufImg2.Length);
-                atualizaLog("Captura Z2 IDX: " + Encoding.ASCII.GetString(bBufImg));
-                updImage(Encoding.ASCII.GetString(bBufImg), 2, bBufImg2);
+                byte[] bBufIdx = new byte[6], bImagem = new byte[item.Length - 6];
+                Array.Copy(item, 0, bBufIdx, 0, bBufIdx.Length);
+                Array.Copy(item, 6, bImagem, 0, bImagem.Length);
+                atualizaLog("Captura Z2 IDX: " + Encoding.ASCII.GetString(bBufIdx));
+                updImage(Encoding.ASCII.GetString(bBufIdx), 2, bImagem);
             }
             catch (Exception ex)
             {
@@ -780,11 +780,11 @@ namespace ClienteNMetrologico
             try
             {
                 Thread.Sleep(10);
-                byte[] bBufImg = new byte[6], bBufImg2 = new byte[item.Length - 6];
-                Array.Copy(item, 0, bBufImg, 0, bBufImg.Length);
-                Array.Copy(item, 6, bBufImg2, 0, bBufImg2.Length);
-                atualizaLog("Captura P1 IDX: " + Encoding.ASCII.GetString(bBufImg));
-                updImage(Encoding.ASCII.GetString(bBufImg), 3, bBufImg2);
+                byte[] bBufIdx = new byte[6], bImagem = new byte[item.Length - 6];
+                Array.Copy(item, 0, bBufIdx, 0, bBufIdx.Length);
+                Array.Copy(item, 6, bImagem, 0, bImagem.Length);
+                atualizaLog("Captura P1 IDX: " + Encoding.ASCII.GetString(bBufIdx));
+                updImage(Encoding.ASCII.GetString(bBufIdx), 3, bImagem);
             }
             catch (Exception ex)
             {
