@@ -377,7 +377,7 @@ namespace ClienteNMetrologico
         {
             string[] sLDados = sDados.Split('#');
             string sMsg = "";
-            int iDias = 0;
+            int iTempo = 0;
             if (sLDados[2] == "E1")
             {
                 bEntrou1 = true;
@@ -400,9 +400,9 @@ namespace ClienteNMetrologico
             }
 
             if (sLDados[2] == "E1") dFaixa1 = System.DateTime.Now;
-            else  iDias = (int)(System.DateTime.Now.Subtract(dFaixa1).TotalMilliseconds * 1.2) * 10;
+            else  iTempo = (int)(System.DateTime.Now.Subtract(dFaixa1).TotalMilliseconds * 1.2) * 10;
 
-            if (iDias > 12000) iDias = 12002;
+            if (iTempo > 12000) iTempo = 12002;
 
             if (sLDados[1] == "S1" || sLDados[1] == "S2" || sLDados[1] == "S3" || sLDados[1] == "S4") sMsg = sDados;
             else
@@ -420,14 +420,14 @@ namespace ClienteNMetrologico
                             bEntrou1 = false;
                             bSaiu1 = true;
                             if (sIdx2.Length > 6) sIdx2 = sIdx2.Substring(sIdx2.Length - 6, 6);
-                            sMsg = "#" + sLDados[1] + "#S1#" + iDias + "#" + sIdx2 + "#";
+                            sMsg = "#" + sLDados[1] + "#S1#" + iTempo + "#" + sIdx2 + "#";
                             if (!bSocket)  shareFx.Write(Encoding.ASCII.GetBytes(sMsg + "                                       "));
                             else
                             {if (CliSk != null && CliSk.Connected) CliSk.SendText(sMsg + "\r\n");}
                             Thread.Sleep(50);
                         }
                         if (sIdx2.Length > 6) sIdx2 = sIdx2.Substring(sIdx2.Length - 6, 6);
-                        sMsg = "#" + sLDados[1] + "#" + sLDados[2] + "#" + iDias + "#" + sIdx2 + "#";
+                        sMsg = "#" + sLDados[1] + "#" + sLDados[2] + "#" + iTempo + "#" + sIdx2 + "#";
                         bEntrou2 = false;
                         bSaiu2 = true;
                         liga(true);
@@ -437,7 +437,7 @@ namespace ClienteNMetrologico
                 {
                     string sIdx = sLDados[3];
                     if (sIdx.Length > 6) sIdx = sIdx.Substring(sIdx.Length - 6, 6);
-                    sMsg = "#" + sLDados[1] + "#" + sLDados[2] + "#" + iDias + "#" + sIdx + "#";
+                    sMsg = "#" + sLDados[1] + "#" + sLDados[2] + "#" + iTempo + "#" + sIdx + "#";
                 }
                 if (bApiEsp) atualizaLog(sMsg);
             }
