@@ -1098,16 +1098,16 @@ namespace ClienteNMetrologico
         {
             try
             {
-                string span = "LOG_" + iCanal + "_" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
+                string sArquivo = "LOG_" + iCanal + "_" + DateTime.Now.ToString("yyyyMMdd") + ".txt";
                 string spath = Path.GetDirectoryName(Application.ExecutablePath) + "\\Log\\";
                 if (!Directory.Exists(spath)) Directory.CreateDirectory(spath);
-                spath += span;
+                spath += sArquivo;
                 String sMSec = ("000" + System.DateTime.Now.Millisecond);
                 sMSec = sMSec.Substring(sMSec.Length - 3, 3);
-                String span1 = String.Format("{0:HH:mm:ss}", System.DateTime.Now) + "." + sMSec + " - " + Line;
+                String sLinha = String.Format("{0:HH:mm:ss}", System.DateTime.Now) + "." + sMSec + " - " + Line;
                 using (StreamWriter objWriter = new StreamWriter(spath, true, System.Text.Encoding.Default))
                 {                  
-                    objWriter.WriteLine(span1 + "\r\n");
+                    objWriter.WriteLine(sLinha + "\r\n");
                     objWriter.Close();
                 }
             }
