@@ -811,26 +811,26 @@ namespace ClienteNMetrologico
             }
         }
 
-        private void updImage(string sMsg, int iimg, byte[] bImagem)
+        private void updImage(string sIdx, int iCam, byte[] bImagem)
         {
-            if (iimg == 1)
+            if (iCam == 1)
             {
-                img1.Text = sMsg;
+                img1.Text = sIdx;
                 byte[] bImagem2 = Decompress(bImagem);
                 if (bModoRadar) shareImage.Write(bImagem2);
                 Thread.Sleep(10);
-                shareIdx.Write(Encoding.ASCII.GetBytes(sMsg));
-                this.BeginInvoke(new SetImgDeleg(updImg1), sMsg, bImagem2);
+                shareIdx.Write(Encoding.ASCII.GetBytes(sIdx));
+                this.BeginInvoke(new SetImgDeleg(updImg1), sIdx, bImagem2);
             }
-            if (iimg == 2) this.BeginInvoke(new SetImgDeleg(updImg2), sMsg, bImagem);
-            if (iimg == 3) this.BeginInvoke(new SetImgDeleg(updImg3), sMsg, bImagem);
+            if (iCam == 2) this.BeginInvoke(new SetImgDeleg(updImg2), sIdx, bImagem);
+            if (iCam == 3) this.BeginInvoke(new SetImgDeleg(updImg3), sIdx, bImagem);
         }
         private delegate void SetBollDeleg(bool bLigar);
         private delegate void SetDadosVmDeleg(string sDados);
         private delegate void SetImgDeleg(string sDisplay, byte[] bImg);
         private delegate void SetSkDeleg(string sDisplay);
 
-        private void updImg1(string sMsg, byte[] bImagem)
+        private void updImg1(string sIdx, byte[] bImagem)
         {
             try
             {
@@ -849,9 +849,9 @@ namespace ClienteNMetrologico
             }
         }
 
-        private void updImg2(string sMsg, byte[] bImagem)
+        private void updImg2(string sIdx, byte[] bImagem)
         {
-            img2.Text = sMsg;
+            img2.Text = sIdx;
             try
             {
                 pbcCamB.Image.Dispose();
@@ -869,9 +869,9 @@ namespace ClienteNMetrologico
             }
         }
 
-        private void updImg3(string sMsg, byte[] bImagem)
+        private void updImg3(string sIdx, byte[] bImagem)
         {
-            img3.Text = sMsg;
+            img3.Text = sIdx;
             try
             {
                 pbcCamC.Image.Dispose();
