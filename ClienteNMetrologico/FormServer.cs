@@ -575,7 +575,7 @@ namespace ClienteNMetrologico
                 {
                     try
                     {
-                        string sPatch = Path.GetDirectoryName(Application.ExecutablePath) + "\\OffLineMW\\";
+                        string sPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\OffLineMW\\";
                         string[] sDados = new string[6];
                         sDados[0] = sKey;
                         sDados[1] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
@@ -590,7 +590,7 @@ namespace ClienteNMetrologico
                         string sMSec = "0000" + d.Millisecond.ToString();
                         sMSec = sMSec.Substring(sMSec.Length - 4, 4);
 
-                        string sNome = sPatch + "Fluxo_" + System.DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + sMSec + iCanal + ".flu";
+                        string sNome = sPath + "Fluxo_" + System.DateTime.Now.ToString("yyyy-MM-dd_HH_mm_ss_") + sMSec + iCanal + ".flu";
                         Thread t = new Thread(() => gravaArquivo(sNome, sDados));
                         t.Priority = ThreadPriority.Normal;
                         t.IsBackground = true;
@@ -635,11 +635,11 @@ namespace ClienteNMetrologico
                 image.Save(outputPath, jpgEncoder, encoderParameters);
             }
         }
-        public byte[] CompressImage(byte[] inputPath, long quality = 75L)
+        public byte[] CompressImage(byte[] inputImage, long quality = 75L)
         {
             try
             {
-                using (var image = new Bitmap(new MemoryStream(inputPath)))
+                using (var image = new Bitmap(new MemoryStream(inputImage)))
                 {
                     var jpgEncoder = GetEncoder(ImageFormat.Jpeg);
                     if (jpgEncoder == null)
@@ -659,7 +659,7 @@ namespace ClienteNMetrologico
             {
                 atualizaLog("Erro (CompressImage): " + ex.Message);
             }
-            return inputPath;
+            return inputImage;
         }
 
         private void gravaArquivo(string sNome, string[] sLista)
