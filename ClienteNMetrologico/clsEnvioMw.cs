@@ -148,7 +148,7 @@ namespace ClienteNMetrologico
         /// <summary>
         /// Returns "1" on success, otherwise an error text or null.
         /// </summary>
-        private String passage(String captime, String strPlate, Byte[] imgagePath, String lane_key)
+        private String passage(String captime, String strPlate, Byte[] imgdata, String lane_key)
         {
             try
             {
@@ -168,8 +168,6 @@ namespace ClienteNMetrologico
                 ByteArrayContent contentdata;
                 contentdata = new ByteArrayContent(data);
                 form.Add(contentdata, "passage", "passage");
-
-                byte[] imgdata = imgagePath;
 
                 ByteArrayContent imgoverview = new ByteArrayContent(imgdata);
                 imgoverview.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
