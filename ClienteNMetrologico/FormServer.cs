@@ -514,7 +514,7 @@ namespace ClienteNMetrologico
                 if (!sDados.Contains("LC_ER") && !sDados.Contains("LC_OK"))
                 {
                     string[] sLDados = sDados.Split('#');
-                    if (sLDados[1].ToString() == "F" + iCanal)
+                    if (sLDados[1] == "F" + iCanal)
                     {
                         sDados = "#";
                         if (bApiEsp)
