@@ -729,22 +729,22 @@ namespace ClienteNMetrologico
                         atualizaLog(mensagem);
                         atualizaLog("Salvand OffLine...");
                         atualizaLog(Path.GetFileName(sNome));
-                        StringBuilder v = new StringBuilder();
-                        v.AppendLine(sLista[0]);
-                        v.AppendLine(sLista[1]);
-                        v.AppendLine(sLista[2]);                        //Foto do veículo em base64
+                        StringBuilder sbArquivo = new StringBuilder();
+                        sbArquivo.AppendLine(sLista[0]);
+                        sbArquivo.AppendLine(sLista[1]);
+                        sbArquivo.AppendLine(sLista[2]);                        //Foto do veículo em base64
                         if (sLista.Length >3)
                         {
-                            v.AppendLine(sLista[3]);
-                            v.AppendLine(sLista[4]);
-                            v.AppendLine(sLista[5]);
+                            sbArquivo.AppendLine(sLista[3]);
+                            sbArquivo.AppendLine(sLista[4]);
+                            sbArquivo.AppendLine(sLista[5]);
                         }
                         try
                         {
                             if (File.Exists(sNome)) File.Delete(sNome);
                         }
                         catch { }
-                        File.WriteAllText(sNome, v.ToString());
+                        File.WriteAllText(sNome, sbArquivo.ToString());
 
                     }
                     ms.Close();
