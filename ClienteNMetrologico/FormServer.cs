@@ -635,11 +635,11 @@ namespace ClienteNMetrologico
                 image.Save(outputPath, jpgEncoder, encoderParameters);
             }
         }
-        public byte[] CompressImage(byte[] inputImage, long quality = 75L)
+        public byte[] CompressImage(byte[] inputBytes, long quality = 75L)
         {
             try
             {
-                using (var image = new Bitmap(new MemoryStream(inputImage)))
+                using (var image = new Bitmap(new MemoryStream(inputBytes)))
                 {
                     var jpgEncoder = GetEncoder(ImageFormat.Jpeg);
                     if (jpgEncoder == null)
@@ -659,7 +659,7 @@ namespace ClienteNMetrologico
             {
                 atualizaLog("Erro (CompressImage): " + ex.Message);
             }
-            return inputImage;
+            return inputBytes;
         }
 
         private void gravaArquivo(string sNome, string[] sLista)
