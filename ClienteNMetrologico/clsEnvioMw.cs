@@ -148,7 +148,7 @@ namespace ClienteNMetrologico
         /// <summary>
         /// Returns "1" on success, otherwise an error text or null.
         /// </summary>
-        private String passage(String captime, String strPlate, Byte[] imgdata, String lane_key)
+        private String passage(String captime, String strPlate, Byte[] bImagem, String lane_key)
         {
             try
             {
@@ -169,7 +169,7 @@ namespace ClienteNMetrologico
                 contentdata = new ByteArrayContent(data);
                 form.Add(contentdata, "passage", "passage");
 
-                ByteArrayContent imgoverview = new ByteArrayContent(imgdata);
+                ByteArrayContent imgoverview = new ByteArrayContent(bImagem);
                 imgoverview.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
                 //Flagship camera index 0 is the only camera index required.
                 form.Add(imgoverview, "images[0]", "image");
