@@ -12,7 +12,7 @@ namespace ClientIp12000
         public int m_iPlayhandle;
         public int m_lLogin;
         public int m_iChannel;
-        private int icamIp12000 = 0;
+        private int iContCaptura = 0;
         /// <summary>
         /// Both callback delegates are kept in fields so the garbage collector cannot reclaim them
         /// while the native SDK still holds pointers to them.
@@ -100,7 +100,7 @@ namespace ClientIp12000
                     try
                     {
                         //Tenta captura primeira imagem para identificar falha...
-                        string fileName = sPath + "\\" + icamIp12000.ToString() + ".Bmp";
+                        string fileName = sPath + "\\" + iContCaptura.ToString() + ".Bmp";
                         
                         try
                         {
@@ -160,12 +160,12 @@ namespace ClientIp12000
             m_iChannel = nChannel;
             return m_iPlayhandle;
         }
-        private Image capImg(int ihandle, string sCanal = "0")
+        private Image capImg(int iPlayHandle, string sCanal = "0")
         {
             sErro = null;
             try
             {
-                string fileName = sPath + "\\" + icamIp12000.ToString() + sCanal + ".Bmp";
+                string fileName = sPath + "\\" + iContCaptura.ToString() + sCanal + ".Bmp";
                 try { 
                     System.IO.File.Delete(fileName);
                 } catch { }
@@ -175,16 +175,16 @@ namespace ClientIp12000
                 // "40.Bmp".
                 while (System.IO.File.Exists(fileName))
                 {
-                    icamIp12000++;
-                    fileName = sPath + "\\" + icamIp12000.ToString() + sCanal + ".Bmp";
+                    iContCaptura++;
+                    fileName = sPath + "\\" + iContCaptura.ToString() + sCanal + ".Bmp";
                 }
 
                 // The counter is kept within 0..9 for later calls, but the name already chosen for
                 // this call may use a higher value.
-                if (icamIp12000 > 9)
-                    icamIp12000 = 0;
+                if (iContCaptura > 9)
+                    iContCaptura = 0;
 
-                XMSDK.H264_DVR_LocalCatchPic(ihandle, fileName);
+                XMSDK.H264_DVR_LocalCatchPic(iPlayHandle, fileName);
                 // A short pause before reading the file the SDK has just written.
                 System.Threading.Thread.Sleep(20);
                 // The bytes are read into memory first so the temporary file can be deleted right
@@ -225,19 +225,19 @@ namespace ClientIp12000
             return null;
         }
 
-        private byte[] capImgbyte(int ihandle, string sCanal = "0")
+        private byte[] capImgbyte(int iPlayHandle, string sCanal = "0")
         {
             sErro = null;
             try
             {
                 try
                 {
-                    string fileName = sPath + "\\" + icamIp12000.ToString() + sCanal + ".Bmp";
+                    string fileName = sPath + "\\" + iContCaptura.ToString() + sCanal + ".Bmp";
                     // The counter advances after the name is built, so successive calls rotate
                     // through ten names. For example, counter 9 gives "90.Bmp" and resets to 0.
-                    icamIp12000++;
-                    if (icamIp12000 > 9)
-                        icamIp12000 = 0;
+                    iContCaptura++;
+                    if (iContCaptura > 9)
+                        iContCaptura = 0;
 
                     try
                     {
@@ -245,7 +245,7 @@ namespace ClientIp12000
                     }
                     catch { }
 
-                    XMSDK.H264_DVR_LocalCatchPic(ihandle, fileName);
+                    XMSDK.H264_DVR_LocalCatchPic(iPlayHandle, fileName);
                     System.Threading.Thread.Sleep(10);
                     return System.IO.File.ReadAllBytes(fileName);
                 }
