@@ -88,21 +88,21 @@ namespace NorbeTec
 
             return bRet;
         }
-        public bool iniciaVideo(string sVideo, Image newImage, TimeSpan sPantime, int iNumFrames = 0)
+        public bool iniciaVideo(string sVideo, Image newImage, TimeSpan sPantime, int iFrameRate = 0)
         {
-            // Any positive iFrameRateVideo overrides the iNumFrames argument, so the default Open
+            // Any positive iFrameRateVideo overrides the iFrameRate argument, so the default Open
             // without rate or codec is used only when iFrameRateVideo is zero or less.
             if (iFrameRateVideo > 0)
-                iNumFrames = iFrameRateVideo;
+                iFrameRate = iFrameRateVideo;
             bool bRet = false;
             try
             {
                 try
                 {
-                    if (iNumFrames == 0)
+                    if (iFrameRate == 0)
                         writer.Open(sVideo, newImage.Width, newImage.Height);
                     else
-                        writer.Open(sVideo, newImage.Width, newImage.Height, iNumFrames, VideoCodec.MPEG4, iBitRate);
+                        writer.Open(sVideo, newImage.Width, newImage.Height, iFrameRate, VideoCodec.MPEG4, iBitRate);
 
                     // The start image must be a Bitmap or the cast throws; it becomes the first
                     // frame at sPantime.
@@ -122,10 +122,10 @@ namespace NorbeTec
                     }
 
                     writer = new VideoFileWriter();
-                    if (iNumFrames == 0)
+                    if (iFrameRate == 0)
                         writer.Open(sVideo, newImage.Width, newImage.Height);
                     else
-                        writer.Open(sVideo, newImage.Width, newImage.Height, iNumFrames, VideoCodec.MPEG4, iBitRate);
+                        writer.Open(sVideo, newImage.Width, newImage.Height, iFrameRate, VideoCodec.MPEG4, iBitRate);
 
                     writer.WriteVideoFrame((Bitmap)newImage, sPantime);
                 }
