@@ -389,7 +389,7 @@ namespace NorbeTec
         public static Image resizeImage(Image image, int new_width, int new_height, int iTarja)
         {
             Bitmap new_image = new Bitmap(new_width, new_height + iTarja);
-            Graphics g = Graphics.FromImage((Image)new_image);
+            Graphics g = Graphics.FromImage(new_image);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
             g.DrawImage(image, 0, 0, new_width, new_height);
             g.Dispose();
@@ -418,28 +418,28 @@ namespace NorbeTec
                 // Rounds the scaled height up to the next even number, e.g. a 1280x1025 source
                 // scaled to width 800 gives 640.6, truncated to 640, which is already even; 641
                 // would become 642.
-                double dMult = 800.0 / (double)bmp.Width;
+                double dMult = 800.0 / bmp.Width;
 
-                int iY = (int)(dMult * (double)bmp.Height);
+                int iY = (int)(dMult * bmp.Height);
 
-                double dDivide = (double)iY / 2.0;
+                double dDivide = iY / 2.0;
                 double dd = (int)(dDivide) * 2;
                 while (dd != iY)
                 {
                     iY = iY + 1;
-                    dDivide = (double)iY / 2.0;
+                    dDivide = iY / 2.0;
                     dd = (int)(dDivide) * 2;
                 }
 
 
                 // Grows the info bar until image height plus bar height is even too. With the
                 // height even, an odd bar such as 85 becomes 86, and then the total is even.
-                dDivide = (double)(iY + iTarja) / 2.0;
+                dDivide = (iY + iTarja) / 2.0;
                 dd = (int)(dDivide) * 2;
                 while (dd != iY + iTarja)
                 {
                     iTarja = iTarja + 1;
-                    dDivide = (double)(iY + iTarja) / 2.0;
+                    dDivide = (iY + iTarja) / 2.0;
                     dd = (int)(dDivide) * 2;
                 }
 
@@ -1151,30 +1151,30 @@ namespace NorbeTec
 
                 //IRIS
 
-                setaLenteAutoIrisC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][5].ToString().ToString()));
+                setaLenteAutoIrisC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][5].ToString()));
                 Thread.Sleep(250);
 
                 //day e night
 
 
-                setaModoDayNightC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][6].ToString().ToString())); // 0 automatico - 1 day 2 night
+                setaModoDayNightC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][6].ToString())); // 0 automatico - 1 day 2 night
                 Thread.Sleep(250);
 
-                setaNivelDesejadoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][7].ToString().ToString()));
+                setaNivelDesejadoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][7].ToString()));
                 Thread.Sleep(250);
-                setaGammaC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][8].ToString().ToString()));
+                setaGammaC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][8].ToString()));
                 Thread.Sleep(250);
-                setaTipoShutterC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][9].ToString().ToString()));
+                setaTipoShutterC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][9].ToString()));
                 Thread.Sleep(250);
-                setaShutterFixoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][10].ToString().ToString()));
+                setaShutterFixoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][10].ToString()));
                 Thread.Sleep(250);
-                setaShutterMaximoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][11].ToString().ToString()));
+                setaShutterMaximoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][11].ToString()));
                 Thread.Sleep(250);
-                setaTipoGanhoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][12].ToString().ToString()));
+                setaTipoGanhoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][12].ToString()));
                 Thread.Sleep(250);
-                setaGanhoFixoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][13].ToString().ToString()));
+                setaGanhoFixoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][13].ToString()));
                 Thread.Sleep(250);
-                setaGanhoMaximoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][14].ToString().ToString()));
+                setaGanhoMaximoC(idPuma, Convert.ToInt16(dtsReceb.Tables[0].Rows[iRow][14].ToString()));
                 Thread.Sleep(250);
 
 
@@ -1831,7 +1831,7 @@ namespace NorbeTec
                     if (bVideoSim)
                     {
 
-                        vFarmes.bImg = imageToByteArray((Bitmap)MsImgCap);
+                        vFarmes.bImg = imageToByteArray(MsImgCap);
                         vFarmes.tHora = DateTime.Now;;
                         lock (lockRadar) myFrames.Add(vFarmes);
 
@@ -2564,7 +2564,7 @@ namespace NorbeTec
                                     else
                                     {
                                         if (OnCapturaCamera != null) OnCapturaCamera(bFoto);
-                                        if (OnCapturaCameraIdx != null) OnCapturaCameraIdx(imageToByteArray((Bitmap)MsImgCap), iIdx, sCanal, bVermelho, sFaixa);
+                                        if (OnCapturaCameraIdx != null) OnCapturaCameraIdx(imageToByteArray(MsImgCap), iIdx, sCanal, bVermelho, sFaixa);
                                     }
                                     try
                                     {
