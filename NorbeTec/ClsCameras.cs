@@ -507,12 +507,12 @@ namespace NorbeTec
                 cmdVideo.OnErroVideo -= new ClsImagemVideo.ErroHandler(cmd_OnErroVideo);
                 cmdVideo.OnErroVideo += new ClsImagemVideo.ErroHandler(cmd_OnErroVideo);
 
-                ArrayList musVideo = (ArrayList)myVideo;
+                ArrayList framesVideo = (ArrayList)myVideo;
 
-                VideoFrames bImg = new VideoFrames();
+                VideoFrames myImgIfr = new VideoFrames();
                 // Throws for an empty list; the outer catch then logs it and the file handling
                 // below still runs with empty names.
-                bImg = (VideoFrames)musVideo[musVideo.Count - 1];
+                myImgIfr = (VideoFrames)framesVideo[framesVideo.Count - 1];
 
                 VideoFrames fImg = new VideoFrames();
 
@@ -529,31 +529,31 @@ namespace NorbeTec
 
 
                 // Nome do Video
-                sVideoNome = bImg.sNomeT;
-                sVideoNomeF = bImg.sNomeF;
+                sVideoNome = myImgIfr.sNomeT;
+                sVideoNomeF = myImgIfr.sNomeF;
                 // The still image name comes from the video name by swapping the "1.avi"/"2.avi"
                 // suffix for ".jpg".
-                sVideoNomeJPG = bImg.sNomeT.Replace("1.avi", "1.jpg").Replace("2.avi", "2.jpg");
-                sVideoNomeFJPG = bImg.sNomeF.Replace("1.avi", "1.jpg").Replace("2.avi", "2.jpg");
+                sVideoNomeJPG = myImgIfr.sNomeT.Replace("1.avi", "1.jpg").Replace("2.avi", "2.jpg");
+                sVideoNomeFJPG = myImgIfr.sNomeF.Replace("1.avi", "1.jpg").Replace("2.avi", "2.jpg");
 
-                sVideoNomeErro = bImg.cap.sNomeApagar;
+                sVideoNomeErro = myImgIfr.cap.sNomeApagar;
 
                 TimeSpan tDiffV;
 
-                string sFaixa = bImg.cap.sFaixa + "/" + bImg.cap.iIdx.ToString();
+                string sFaixa = myImgIfr.cap.sFaixa + "/" + myImgIfr.cap.iIdx.ToString();
 
 
                 iCont = 0;
 
-                string sHoraInf = string.Format("{0:HH:mm:ss}", bImg.tHora);
+                string sHoraInf = string.Format("{0:HH:mm:ss}", myImgIfr.tHora);
                 bool bimgVermelha = false;
 
                 // Count - 1 leaves out the last element, which is the infraction record rather
                 // than a frame.
-                for (int i = 0; i < musVideo.Count - 1; i++)
+                for (int i = 0; i < framesVideo.Count - 1; i++)
                 {
-                    fImg = (VideoFrames)musVideo[i];
-                    double dPassou = TempoDecorridoSeg2(fImg.tHora, bImg.tHora);
+                    fImg = (VideoFrames)framesVideo[i];
+                    double dPassou = TempoDecorridoSeg2(fImg.tHora, myImgIfr.tHora);
 
                     // Only the first frame no more than iTempoPan - 1 seconds before the
                     // infraction becomes the still JPEG. The flag stops any later frame from
@@ -568,7 +568,7 @@ namespace NorbeTec
                                 string sHoraImg = fImg.tHora.ToShortDateString() + " " + fImg.tHora.ToLongTimeString();
                                 Image Img = (Bitmap)novaImg.Clone();
 
-                                if (preparaImagem(fImg.bImg, bImg.cap, ref Img, sHoraInf, "", 800, sHoraImg, bImg.bConversao))
+                                if (preparaImagem(fImg.bImg, myImgIfr.cap, ref Img, sHoraInf, "", 800, sHoraImg, myImgIfr.bConversao))
                                 {
                                     if (bSalvaV) Img.Save(sVideoNomeJPG, ImageFormat.Jpeg);
  
@@ -587,7 +587,7 @@ namespace NorbeTec
 
                     // The distance is taken in whole seconds either side of the infraction, so
                     // frames before and after are treated the same.
-                    if (fImg.tHora < bImg.tHora) iIdxTempo = (int)TempoDecorridoSeg(fImg.tHora, bImg.tHora); else iIdxTempo = (int)TempoDecorridoSeg(bImg.tHora, fImg.tHora);
+                    if (fImg.tHora < myImgIfr.tHora) iIdxTempo = (int)TempoDecorridoSeg(fImg.tHora, myImgIfr.tHora); else iIdxTempo = (int)TempoDecorridoSeg(myImgIfr.tHora, fImg.tHora);
                     // Only frames within half of iMaxTempo seconds of the infraction go into the
                     // video. With iMaxTempo 7, that is up to 3 seconds either side.
                     if (iIdxTempo <= iMaxTempo / 2)
@@ -600,7 +600,7 @@ namespace NorbeTec
                         // relative to it.
                         if (bmpAntigo == null)
                         {
-                            bImg.cap.sHora = string.Format("{0:HH:mm:ss}", bImg.tHora);
+                            myImgIfr.cap.sHora = string.Format("{0:HH:mm:ss}", myImgIfr.tHora);
 
 
                             tHoraVermelho = fImg.tHora;
@@ -609,7 +609,7 @@ namespace NorbeTec
 
 
 
-                            if (preparaImagem(fImg.bImg, bImg.cap, ref bmp, sHoraInf, (int)tDiffV.TotalSeconds + " seg / Horário vídeo: " + string.Format("{0:HH:mm:ss}", fImg.tHora), 800, sHoraVid, bImg.bConversao)) bmpAntigo = (Bitmap)bmp.Clone();
+                            if (preparaImagem(fImg.bImg, myImgIfr.cap, ref bmp, sHoraInf, (int)tDiffV.TotalSeconds + " seg / Horário vídeo: " + string.Format("{0:HH:mm:ss}", fImg.tHora), 800, sHoraVid, myImgIfr.bConversao)) bmpAntigo = (Bitmap)bmp.Clone();
 
                             cmdVideo.iFrameRateVideo = iFrameRateVideo;
                             // If the video file cannot be opened, no frames are written and the
@@ -627,12 +627,12 @@ namespace NorbeTec
 
                         else
                         {
-                            bImg.cap.sHora = string.Format("{0:HH:mm:ss}", fImg.tHora);
+                            myImgIfr.cap.sHora = string.Format("{0:HH:mm:ss}", fImg.tHora);
 
                             tDiffV = fImg.tHora.Subtract(tHoraVermelho);
                             string sHoraVid = fImg.tHora.ToShortDateString() + " " + fImg.tHora.ToLongTimeString();
 
-                            if (preparaImagem(fImg.bImg, bImg.cap, ref bmp, sHoraInf, (int)tDiffV.TotalSeconds + " seg / Horário vídeo: " + string.Format("{0:HH:mm:ss}", fImg.tHora), 800, sHoraVid, bImg.bConversao))
+                            if (preparaImagem(fImg.bImg, myImgIfr.cap, ref bmp, sHoraInf, (int)tDiffV.TotalSeconds + " seg / Horário vídeo: " + string.Format("{0:HH:mm:ss}", fImg.tHora), 800, sHoraVid, myImgIfr.bConversao))
                                 bmpAntigo = (Bitmap)bmp.Clone();
                             else
                                 bmp = (Bitmap)bmpAntigo.Clone();
@@ -646,8 +646,8 @@ namespace NorbeTec
                             // written, to keep memory low while long videos are built.
                             fImg.bImg = new byte[1];
 
-                            musVideo[i] = fImg;
-                            musVideo[i] = null;
+                            framesVideo[i] = fImg;
+                            framesVideo[i] = null;
                             iCont++;
 
                         }
@@ -667,8 +667,8 @@ namespace NorbeTec
                 }
                 catch { }
 
-                musVideo.Clear();
-                musVideo = null;
+                framesVideo.Clear();
+                framesVideo = null;
                 // Forces a collection so the large frame buffers are released before the next
                 // infraction.
                 GC.Collect();
