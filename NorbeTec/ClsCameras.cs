@@ -1481,21 +1481,21 @@ namespace NorbeTec
             return iRetorno;
         }
 
-        public int setaFocoC(int Id, int zoom)
+        public int setaFocoC(int Id, int foco)
         {
-            int iRetorno = itscam.setaFocoC(Id, zoom);
+            int iRetorno = itscam.setaFocoC(Id, foco);
             return iRetorno;
         }
 
-        public int setaPosicaoFocoC(int Id, int zoom)
+        public int setaPosicaoFocoC(int Id, int foco)
         {
-            int iRetorno = itscam.setaPosicaoFocoC(Id, zoom);
+            int iRetorno = itscam.setaPosicaoFocoC(Id, foco);
             return iRetorno;
         }
 
-        public int setaAutoFocoC(int Id, int zoom)
+        public int setaAutoFocoC(int Id, int autoFoco)
         {
-            int iRetorno = itscam.setaAutoFocoC(Id, zoom);
+            int iRetorno = itscam.setaAutoFocoC(Id, autoFoco);
             return iRetorno;
         }
 
