@@ -1260,249 +1260,208 @@ namespace NorbeTec
 
         public int leFlashC(int Id) //Leitura da intensidade do artefato de iluminação
         {
-            int iRetorno = itscam.leFlashC(Id);
-            return iRetorno;
+            return itscam.leFlashC(Id);
         }
 
         public int leBrilhoC(int Id)
         {
-            int iRetorno = itscam.leBrilhoC(Id);
-            return iRetorno;
+            return itscam.leBrilhoC(Id);
         }
 
         public int leContrasteC(int Id)
         {
-            int iRetorno = itscam.leContrasteC(Id);
-            return iRetorno;
+            return itscam.leContrasteC(Id);
         }
 
         public int leSaturacaoC(int Id)
         {
-            int iRetorno = itscam.leSaturacaoC(Id);
-            return iRetorno;
+            return itscam.leSaturacaoC(Id);
         }
 
         public int leStatusC(int Id)
         {
-            int iRetorno = itscam.leStatusC(Id);
-            return iRetorno;
+            return itscam.leStatusC(Id);
         }
 
         public int leAutoIrisC(int Id)
         {
-            int iRetorno = itscam.leAutoIrisC(Id);
-            return iRetorno;
+            return itscam.leAutoIrisC(Id);
         }
 
         public int leModoDayNightC(int Id)
         {
-            int iRetorno = itscam.leModoDayNightC(Id);
-            return iRetorno;
+            return itscam.leModoDayNightC(Id);
         }
 
         public int leSituacaoDayNightC(int Id)
         {
-            int iRetorno = itscam.leSituacaoDayNightC(Id);
-            return iRetorno;
+            return itscam.leSituacaoDayNightC(Id);
         }
 
         public int leTipoShutterC(int Id)
         {
-            int iRetorno = itscam.leTipoShutterC(Id);
-            return iRetorno;
+            return itscam.leTipoShutterC(Id);
         }
 
         public int leShutterFixoC(int Id)
         {
-            int iRetorno = itscam.leShutterFixoC(Id);
-            return iRetorno;
+            return itscam.leShutterFixoC(Id);
         }
 
         public int leShutterMaximoC(int Id)
         {
-            int iRetorno = itscam.leShutterMaximoC(Id);
-            return iRetorno;
+            return itscam.leShutterMaximoC(Id);
         }
 
         public int leValorShutterC(int Id)
         {
-            int iRetorno = itscam.leValorShutterC(Id);
-            return iRetorno;
+            return itscam.leValorShutterC(Id);
         }
 
         public int leTipoGanhoC(int Id)
         {
-            int iRetorno = itscam.leTipoGanhoC(Id);
-            return iRetorno;
+            return itscam.leTipoGanhoC(Id);
         }
 
         public int leGanhoFixoC(int Id)
         {
-            int iRetorno = itscam.leGanhoFixoC(Id);
-            return iRetorno;
+            return itscam.leGanhoFixoC(Id);
         }
 
 
         public int leGanhoMaximoC(int Id)
         {
-            int iRetorno = itscam.leGanhoMaximoC(Id);
-            return iRetorno;
+            return itscam.leGanhoMaximoC(Id);
         }
 
         public int leNivelDesejadoC(int Id)
         {
-            int iRetorno = itscam.leNivelDesejadoC(Id);
-            return iRetorno;
+            return itscam.leNivelDesejadoC(Id);
         }
 
         public int leGammaC(int Id)
         {
-            int iRetorno = itscam.leGammaC(Id);
-            return iRetorno;
+            return itscam.leGammaC(Id);
         }
 
         public int leValorGanhoC(int Id)
         {
-            int iRetorno = itscam.leValorGanhoC(Id);
-            return iRetorno;
+            return itscam.leValorGanhoC(Id);
         }
 
         public int setaFlashC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaFlashC(Id, Ival);
-            return iRetorno;
+            return itscam.setaFlashC(Id, Ival);
         }
         public int setaModoDayNightC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaModoDayNightC(Id, Ival);
-            return iRetorno;
+            return itscam.setaModoDayNightC(Id, Ival);
         }
 
         public int setaLenteAutoIrisC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaLenteAutoIrisC(Id, Ival);
-            return iRetorno;
+            return itscam.setaLenteAutoIrisC(Id, Ival);
         }
 
         public int setaFocoDayNightC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaFocoDayNightC(Id, Ival);
-            return iRetorno;
+            return itscam.setaFocoDayNightC(Id, Ival);
         }
 
         public int setaBrilhoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaBrilhoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaBrilhoC(Id, Ival);
         }
 
         public int setaContrasteC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaContrasteC(Id, Ival);
-            return iRetorno;
+            return itscam.setaContrasteC(Id, Ival);
         }
 
         public int setaSaturacaoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaSaturacaoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaSaturacaoC(Id, Ival);
         }
 
         public int setaShutterFixoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaShutterFixoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaShutterFixoC(Id, Ival);
         }
 
         public int setaShutterMaximoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaShutterMaximoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaShutterMaximoC(Id, Ival);
         }
 
         public int setaTipoShutterC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaTipoShutterC(Id, Ival);
-            return iRetorno;
+            return itscam.setaTipoShutterC(Id, Ival);
         }
 
         public int setaGanhoFixoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaGanhoFixoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaGanhoFixoC(Id, Ival);
         }
 
         public int setaGanhoMaximoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaGanhoMaximoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaGanhoMaximoC(Id, Ival);
         }
 
         public int setaTipoGanhoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaTipoGanhoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaTipoGanhoC(Id, Ival);
         }
 
         public int setaNivelDesejadoC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaNivelDesejadoC(Id, Ival);
-            return iRetorno;
+            return itscam.setaNivelDesejadoC(Id, Ival);
         }
 
         public int setaGammaC(int Id, int Ival)
         {
-            int iRetorno = itscam.setaGammaC(Id, Ival);
-            return iRetorno;
+            return itscam.setaGammaC(Id, Ival);
         }
 
 
         public int lePosicaoZoomC(int Id)
         {
-            int iRetorno = itscam.lePosicaoZoomC(Id);
-            return iRetorno;
+            return itscam.lePosicaoZoomC(Id);
         }
 
         public int setaZoomC(int Id, int zoom)
         {
-            int iRetorno = itscam.setaZoomC(Id, zoom);
-            return iRetorno;
+            return itscam.setaZoomC(Id, zoom);
         }
 
         public int setaPosicaoZoomC(int Id, int zoom)
         {
-            int iRetorno = itscam.setaPosicaoZoomC(Id, zoom);
-            return iRetorno;
+            return itscam.setaPosicaoZoomC(Id, zoom);
         }
 
         public int lePosicaoFocoC(int Id)
         {
-            int iRetorno = itscam.lePosicaoFocoC(Id);
-            return iRetorno;
+            return itscam.lePosicaoFocoC(Id);
         }
 
         public int setaFocoC(int Id, int foco)
         {
-            int iRetorno = itscam.setaFocoC(Id, foco);
-            return iRetorno;
+            return itscam.setaFocoC(Id, foco);
         }
 
         public int setaPosicaoFocoC(int Id, int foco)
         {
-            int iRetorno = itscam.setaPosicaoFocoC(Id, foco);
-            return iRetorno;
+            return itscam.setaPosicaoFocoC(Id, foco);
         }
 
         public int setaAutoFocoC(int Id, int autoFoco)
         {
-            int iRetorno = itscam.setaAutoFocoC(Id, autoFoco);
-            return iRetorno;
+            return itscam.setaAutoFocoC(Id, autoFoco);
         }
 
         public int leAutoFocoC(int Id)
         {
-            int iRetorno = itscam.leAutoFocoC(Id);
-            return iRetorno;
+            return itscam.leAutoFocoC(Id);
         }
 
         #endregion
