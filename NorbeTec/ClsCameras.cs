@@ -770,8 +770,7 @@ namespace NorbeTec
         //Converte o array de bytes em um objeto Bitmap
         private Bitmap byteToBitmap(byte[] bImg)
         {
-            Bitmap r = new Bitmap(new MemoryStream(bImg));
-            return r;
+            return new Bitmap(new MemoryStream(bImg));
         }
 
         //funcão que verifica fotos infração e salva no video

@@ -33,8 +33,7 @@ namespace NorbeTec
         /// </summary>
         private Bitmap byteToBitmap(byte[] bImg)
         {
-            Bitmap bmpRet = new Bitmap(new MemoryStream(bImg));
-            return bmpRet;
+            return new Bitmap(new MemoryStream(bImg));
         }
 
         /// <summary>
