@@ -1050,7 +1050,7 @@ namespace NorbeTec
                         // Dates are looked up in the fixed year 2024 using today's month and day,
                         // so one year of rows serves every year. 29 February has a row only if the
                         // table includes it.
-                        string filtro = "Data = '2024" + string.Format("{0:-MM-dd}", DateTime.Now) + "'";
+                        string filtro = "Data = '" + iAno.ToString() + string.Format("{0:-MM-dd}", DateTime.Now) + "'";
                         DataRow[] result = dtsProg.Tables[0].Select(filtro);
 
                         if(result.Count()==0)
