@@ -2214,7 +2214,7 @@ namespace NorbeTec
                 //usa share memorie para capturar a imagem deste 544
                 if (bRadar544 && TipoCam == TipoCamera.Pumatronix)
                 {
-                    int iTm = 30;
+                    int iTentativas = 30;
                     bool bFind = false;
                     // Index -1 means "take the latest frame": a CGI snapshot when enabled and the
                     // red light is off, otherwise the shared block "ImagemG".
@@ -2336,10 +2336,10 @@ namespace NorbeTec
                             // Polls the channel's index block up to 30 times at 100 ms, about 3
                             // seconds, for the producer to publish frame iIdx. 9999 accepts any
                             // index.
-                            while (iTm > 0)
+                            while (iTentativas > 0)
                             {
                                 string erro = null;
-                                byte[] bidxT = shareIdx.getMem(ref erro);
+                                byte[] bIdx = shareIdx.getMem(ref erro);
                                 if (erro != null)
                                 {
                                     iErroshareImageIdx = iErroshareImageIdx + 1;
@@ -2353,12 +2353,12 @@ namespace NorbeTec
                                 }
 
 
-                                string sIdx = System.Text.Encoding.ASCII.GetString(bidxT).Replace("\r", "").Replace("\n", "").Replace("\0", "");
+                                string sIdx = System.Text.Encoding.ASCII.GetString(bIdx).Replace("\r", "").Replace("\n", "").Replace("\0", "");
                                 // An index block that is empty or non-numeric makes Convert throw.
                                 // The outer catch then returns null.
-                                long iTempIdx = Convert.ToInt64(sIdx);
+                                long iIdxPublicado = Convert.ToInt64(sIdx);
 
-                                if (iTempIdx == iIdx || iIdx == 9999)
+                                if (iIdxPublicado == iIdx || iIdx == 9999)
                                 {
                                     bFind = true;
 
@@ -2366,7 +2366,7 @@ namespace NorbeTec
                                 }
 
                                 Thread.Sleep(100);
-                                iTm--;
+                                iTentativas--;
                             }
                         }
                     }
@@ -2540,7 +2540,7 @@ namespace NorbeTec
                                     lock (lockRadar)
                                     {
 
-                                        byte[] Ob = null;
+                                        byte[] bImgCgi = null;
                                         string[] s = VideoStreamCap.CGI.Replace("#", "@").Split('@');
                                         if (s.Length > 2)
                                         {
@@ -2548,18 +2548,18 @@ namespace NorbeTec
                                             string sF = s[0];
                                             string sL = s[1];
                                             string sS = s[2];
-                                            Ob = geImagemCgi(sF, sL, sS);
+                                            bImgCgi = geImagemCgi(sF, sL, sS);
 
                                         }
-                                        else Ob = geImagemCgi(VideoStreamCap.Source, null, null);
+                                        else bImgCgi = geImagemCgi(VideoStreamCap.Source, null, null);
 
-                                        if (Ob == null)
+                                        if (bImgCgi == null)
                                         {
                                             if (OnErroCamera != null) OnErroCamera("Erro: Captura Snap ", sCanal);
                                         }
                                         else
                                         {
-                                            if (OnCapturaCameraIdx != null) OnCapturaCameraIdx(Ob, iIdx, sCanal, bVermelho, sFaixa);
+                                            if (OnCapturaCameraIdx != null) OnCapturaCameraIdx(bImgCgi, iIdx, sCanal, bVermelho, sFaixa);
                                         }
                                     }
                                 }
