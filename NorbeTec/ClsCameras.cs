@@ -2049,9 +2049,9 @@ namespace NorbeTec
                 {
                     Image OImagem2 = new Bitmap(800, 530);
                     cmd.PintaRetanguloCor(ref OImagem2, Color.Blue);
-                    byte[] bTste = imageToByteArray2(OImagem2);
-                    buffer2 = new byte[bTste.Length];
-                    Array.Copy(bTste, buffer2, bTste.Length);
+                    byte[] bImgAzul = imageToByteArray2(OImagem2);
+                    buffer2 = new byte[bImgAzul.Length];
+                    Array.Copy(bImgAzul, buffer2, bImgAzul.Length);
                     OImagem2.Dispose();
                     OImagem2.Dispose();
                     OImagem2 = null;
