@@ -222,16 +222,16 @@ namespace ClientAPI32ocr
 		/// <summary>
 		/// Lê a placa na imagem e retorna o texto do candidato de maior confiança.
 		/// </summary>
-		/// <param name="fileName">imagem a ser analisada</param>
+		/// <param name="bmpImagem">imagem a ser analisada</param>
 		/// <returns>texto da placa, ou vazio se nenhuma for encontrada</returns>
-		public string lerOcr(System.Drawing.Bitmap fileName)
+		public string lerOcr(System.Drawing.Bitmap bmpImagem)
 		{
 				try {
 					// redimensiona
-					if (fileName.Width < 640) {
-						double p = 640 / (double)fileName.Width;
-						p *= fileName.Height;
-			           	Bitmap b = this.ResizeImage(ref fileName, 640, (int)p);
+					if (bmpImagem.Width < 640) {
+						double p = 640 / (double)bmpImagem.Width;
+						p *= bmpImagem.Height;
+			           	Bitmap b = this.ResizeImage(ref bmpImagem, 640, (int)p);
 			           	Bitmap bRedim = b;
 			           	if (b.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref b, b.Width, b.Height, 0, 0, 0);
 			           	if (bRedim != b) bRedim.Dispose();
@@ -239,8 +239,8 @@ namespace ClientAPI32ocr
 			           	_curCands = _proc.analyze(b, 120);
 			           	b.Dispose();
 					} else {
-			           	if (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
-			           	_curCands = _proc.analyze(fileName, 120);
+			           	if (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
+			           	_curCands = _proc.analyze(bmpImagem, 120);
 					}
 					
 		           	if( _curCands != null && _curCands.Count > 0 )

@@ -330,9 +330,9 @@ namespace ClientAPI32ocr
         /// <summary>
         /// retorna a string da placa reconhecida da imagem do bitmap passada como parâmetro
         /// </summary>
-        /// <param name="fileName">Bitmap da imagem a ser processada</param>
+        /// <param name="bmpImagem">Bitmap da imagem a ser processada</param>
         /// <returns></returns>
-        public string[] lerOcr(Bitmap fileName)
+        public string[] lerOcr(Bitmap bmpImagem)
         {
             string[] sOcr = new string[1];
             sOcr[0] = "";
@@ -341,11 +341,11 @@ namespace ClientAPI32ocr
                 Rectangle sourceRectangle;
                 CountryMatch cMatch;
 
-                if (fileName.Width < 640)
+                if (bmpImagem.Width < 640)
                 {
-                    double proportion = 640.0 / (double)fileName.Width;
-                    double iHeight = proportion * fileName.Height;
-                    Bitmap bmp = ResizeImage(ref fileName, 640, (int)iHeight);
+                    double proportion = 640.0 / (double)bmpImagem.Width;
+                    double iHeight = proportion * bmpImagem.Height;
+                    Bitmap bmp = ResizeImage(ref bmpImagem, 640, (int)iHeight);
                     Bitmap bmpRedim = bmp;
                     if (b32bppRgb && (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
@@ -356,19 +356,19 @@ namespace ClientAPI32ocr
                 }
                 else
                 {
-                    if (b32bppRgb && (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
+                    if (b32bppRgb && (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
-                        Crop(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
+                        Crop(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
 
-                    if (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb)
-                        Crop24bppRgb(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
+                    if (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format24bppRgb)
+                        Crop24bppRgb(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
 
                     // Get image pointer
-                    sourceRectangle = new Rectangle(0, 0, fileName.Width, fileName.Height);
-                    bmd = fileName.LockBits(sourceRectangle, ImageLockMode.ReadOnly, fileName.PixelFormat);
+                    sourceRectangle = new Rectangle(0, 0, bmpImagem.Width, bmpImagem.Height);
+                    bmd = bmpImagem.LockBits(sourceRectangle, ImageLockMode.ReadOnly, bmpImagem.PixelFormat);
 
-                    try { _curCands = _proc.analyze_C3(bmd.Scan0, (uint)bmd.Stride, (uint)fileName.Width, (uint)fileName.Height, 0.1140f, 0.5870f, 0.2990f); }
-                    finally { fileName.UnlockBits(bmd); }
+                    try { _curCands = _proc.analyze_C3(bmd.Scan0, (uint)bmd.Stride, (uint)bmpImagem.Width, (uint)bmpImagem.Height, 0.1140f, 0.5870f, 0.2990f); }
+                    finally { bmpImagem.UnlockBits(bmd); }
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 

@@ -312,16 +312,16 @@ namespace ClientAPI32ocr
             bmp.Dispose();
         }
 
-        public string lerOcr(Bitmap fileName)
+        public string lerOcr(Bitmap bmpImagem)
         {
             try
             {
                 CountryMatch cMatch;
-                if (fileName.Width < 640)
+                if (bmpImagem.Width < 640)
                 {
-                    double proportion = 640.0 / (double)fileName.Width;
-                    double iHeight = proportion * fileName.Height;
-                    Bitmap bmp = ResizeImage(ref fileName, 640, (int)iHeight);
+                    double proportion = 640.0 / (double)bmpImagem.Width;
+                    double iHeight = proportion * bmpImagem.Height;
+                    Bitmap bmp = ResizeImage(ref bmpImagem, 640, (int)iHeight);
                     Bitmap bmpRedim = bmp;
                     if (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
@@ -332,10 +332,10 @@ namespace ClientAPI32ocr
                 }
                 else
                 {
-                    if (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
+                    if (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
                         //Converte imagens 1bit,da biblioteca SimpleLPR v3.2
-                        Crop(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
-                    _curCands = _proc.analyze(fileName);
+                        Crop(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
+                    _curCands = _proc.analyze(bmpImagem);
                 }
                 System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 

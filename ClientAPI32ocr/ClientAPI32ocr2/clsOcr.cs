@@ -376,21 +376,21 @@ namespace ClientAPI32ocr2
         /// Narrow images are upscaled to width 640. Wider ones are analysed at their own size, only
         /// converted to Format32bppRgb, and the caller's bitmap is replaced through ref.
         /// </summary>
-        public string lerOcr(Bitmap fileName)
+        public string lerOcr(Bitmap bmpImagem)
         {
 
 
             try
             {
                     // For example, 480x360 becomes 640x480.
-                    if (fileName.Width < 640)
+                    if (bmpImagem.Width < 640)
                     {
 
-                        double iX = (640.0 / fileName.Width);
+                        double iX = (640.0 / bmpImagem.Width);
 
-                        iX *= fileName.Height;
+                        iX *= bmpImagem.Height;
 
-                        System.Drawing.Bitmap r = ResizeImage(ref fileName, 640, (int)iX);
+                        System.Drawing.Bitmap r = ResizeImage(ref bmpImagem, 640, (int)iX);
                         System.Drawing.Bitmap rRedim = r;
 
                         if (r.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
@@ -404,11 +404,11 @@ namespace ClientAPI32ocr2
                     }
                     else
 			            {// utlizar em imagens grandes
-			if (fileName.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
-			            	Crop(ref fileName, fileName.Width, fileName.Height, 0, 0, 0);
+			if (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
+			            	Crop(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
 
 
-                        _curCands = _proc.analyze(fileName, 120);
+                        _curCands = _proc.analyze(bmpImagem, 120);
                     }
                     
                     if (_curCands != null && _curCands.Count > 0)
