@@ -572,17 +572,17 @@ namespace ClientAPI32ocr
         {
             try
             {
-                using (Bitmap Img_original = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+                using (Bitmap Img_recortada = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
                 {
-                    Img_original.SetResolution(OriginalImage.HorizontalResolution, OriginalImage.VerticalResolution);
+                    Img_recortada.SetResolution(OriginalImage.HorizontalResolution, OriginalImage.VerticalResolution);
 
-                    using (Graphics gfxImg = Graphics.FromImage(Img_original))
+                    using (Graphics gfxImg = Graphics.FromImage(Img_recortada))
                     {
                         gfxImg.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                         gfxImg.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                         gfxImg.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighSpeed;
                         gfxImg.DrawImage(OriginalImage, new Rectangle(0, 0, Width, Height), X + iPos, Y, Width, Height, GraphicsUnit.Pixel);
-                        OriginalImage = (Bitmap)Img_original.Clone();
+                        OriginalImage = (Bitmap)Img_recortada.Clone();
                     }
                 }
             }
@@ -596,17 +596,17 @@ namespace ClientAPI32ocr
         {
             try
             {
-                using (Bitmap Img_original = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb))
+                using (Bitmap Img_recortada = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb))
                 {
-                    Img_original.SetResolution(OriginalImage.HorizontalResolution, OriginalImage.VerticalResolution);
+                    Img_recortada.SetResolution(OriginalImage.HorizontalResolution, OriginalImage.VerticalResolution);
 
-                    using (Graphics gfxImg = Graphics.FromImage(Img_original))
+                    using (Graphics gfxImg = Graphics.FromImage(Img_recortada))
                     {
                         gfxImg.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                         gfxImg.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
                         gfxImg.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighSpeed;
                         gfxImg.DrawImage(OriginalImage, new Rectangle(0, 0, Width, Height), X + iPos, Y, Width, Height, GraphicsUnit.Pixel);
-                        OriginalImage = (Bitmap)Img_original.Clone();
+                        OriginalImage = (Bitmap)Img_recortada.Clone();
                     }
                 }
             }
