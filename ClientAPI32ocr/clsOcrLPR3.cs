@@ -428,13 +428,13 @@ namespace ClientAPI32ocr
             try
             {
                 Color oldColor, newColor;
-                for (int y = 0; y < sourceimage.Width; y++)
+                for (int x = 0; x < sourceimage.Width; x++)
                 {
-                    for (int x = 0; x < sourceimage.Height; x++)
+                    for (int y = 0; y < sourceimage.Height; y++)
                     {
-                        oldColor = sourceimage.GetPixel(y, x);
+                        oldColor = sourceimage.GetPixel(x, y);
                         newColor = Color.FromArgb(255 - oldColor.R, 255 - oldColor.G, 255 - oldColor.B);
-                        sourceimage.SetPixel(y, x, newColor);
+                        sourceimage.SetPixel(x, y, newColor);
                     }
                 }
             }
