@@ -447,10 +447,10 @@ namespace ClientAPI32ocr
             Bitmap bmp =null;
             try
             {
-                string obj = lerOcrJ(image);
-                if (obj != "")
+                string sPlaca = lerOcrJ(image);
+                if (sPlaca != "")
                 {
-                    sPlacas[0] = obj;
+                    sPlacas[0] = sPlaca;
                     return;
                 }
             }
