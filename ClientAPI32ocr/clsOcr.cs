@@ -161,8 +161,7 @@ namespace ClientAPI32ocr
 		private Image byteArrayToImage(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            Image returnImage = Image.FromStream(ms);
-            return returnImage;
+            return Image.FromStream(ms);
         }
         
         public byte[] imageToByteArray(Image imageIn)

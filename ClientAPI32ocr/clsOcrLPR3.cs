@@ -211,8 +211,7 @@ namespace ClientAPI32ocr
         public System.Drawing.Image byteArrayToImage(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
-            return returnImage;
+            return System.Drawing.Image.FromStream(ms);
         }
 
         /// <summary>
@@ -223,8 +222,7 @@ namespace ClientAPI32ocr
         public System.Drawing.Bitmap byteArrayToBitmap(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
-            return (Bitmap)returnImage;
+            return (Bitmap)System.Drawing.Image.FromStream(ms);
         }
 
         /// <summary>

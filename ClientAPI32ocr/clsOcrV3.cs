@@ -202,8 +202,7 @@ namespace ClientAPI32ocr
         System.Drawing.Image byteArrayToImage(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
-            return returnImage;
+            return System.Drawing.Image.FromStream(ms);
         }
 
         public byte[] imageToByteArray(System.Drawing.Image imageIn)

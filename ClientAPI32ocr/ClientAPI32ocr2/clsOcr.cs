@@ -236,8 +236,7 @@ namespace ClientAPI32ocr2
         private Image byteArrayToImage(byte[] byteArrayIn)
         {
             MemoryStream ms = new MemoryStream(byteArrayIn);
-            System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
-            return returnImage;
+            return System.Drawing.Image.FromStream(ms);
         }
 
         public byte[] imageToByteArray(System.Drawing.Image imageIn)
