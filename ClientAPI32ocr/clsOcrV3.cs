@@ -239,7 +239,7 @@ namespace ClientAPI32ocr
                 CountryMatch cMatch;
                 if (bmp.Width < 640)
                 {
-                    double proportion = 640.0 / (double)bmp.Width;
+                    double proportion = 640.0 / bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 640, (int)iHeight);
                     Bitmap bmpRedim = bmpTemp;
@@ -254,7 +254,7 @@ namespace ClientAPI32ocr
                 }
                 else
                 {
-                    double proportion = 1024.0 / (double)bmp.Width;
+                    double proportion = 1024.0 / bmp.Width;
                     double iHeight = proportion * bmp.Height;
                     Bitmap bmpTemp = ResizeImage(ref bmp, 1024, (int)iHeight);
                     Bitmap bmpRedim = bmpTemp;
@@ -318,7 +318,7 @@ namespace ClientAPI32ocr
                 CountryMatch cMatch;
                 if (bmpImagem.Width < 640)
                 {
-                    double proportion = 640.0 / (double)bmpImagem.Width;
+                    double proportion = 640.0 / bmpImagem.Width;
                     double iHeight = proportion * bmpImagem.Height;
                     Bitmap bmp = ResizeImage(ref bmpImagem, 640, (int)iHeight);
                     Bitmap bmpRedim = bmp;
