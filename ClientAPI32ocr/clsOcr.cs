@@ -139,11 +139,11 @@ namespace ClientAPI32ocr
 					bitmap.Dispose();
 					bitmap = null;
 					bitmap = new System.Drawing.Bitmap(1, 1);
-					string ss = lerOcr(clone);
+					string sOcr = lerOcr(clone);
 					clone.Dispose();
 					clone = null;
 					clone = new System.Drawing.Bitmap(1, 1);
-					return ss;
+					return sOcr;
 				}
 			}
 			catch (Exception ex) { sErro = ex.Message; }
@@ -152,10 +152,10 @@ namespace ClientAPI32ocr
 		
 		public string lerOcr(byte[] byteArrayIn)
 		{
-           	Bitmap t = (Bitmap)byteArrayToImage(byteArrayIn);
-           	string ss = lerOcr(t);
-           	t.Dispose();
-           	return ss;
+           	Bitmap myImage = (Bitmap)byteArrayToImage(byteArrayIn);
+           	string sOcr = lerOcr(myImage);
+           	myImage.Dispose();
+           	return sOcr;
 		}
 		
 		private Image byteArrayToImage(byte[] byteArrayIn)
