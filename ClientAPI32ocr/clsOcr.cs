@@ -181,17 +181,17 @@ namespace ClientAPI32ocr
 				if (bitmap.Width < 640) {
 					double p = 640 / (double)bitmap.Width;
 					p *= bitmap.Height;
-		           	Bitmap b = this.ResizeImage(ref bitmap, 640, (int)p);
-		           	Bitmap bRedim = b;
+		           	Bitmap bmpTemp = this.ResizeImage(ref bitmap, 640, (int)p);
+		           	Bitmap bmpRedim = bmpTemp;
 		           	
-					if (b.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref b, b.Width, b.Height, 0, 0, 0);
-					if (bRedim != b) bRedim.Dispose();
-		           	_curCands = _proc.analyze(b, 120);
-		           	b.Dispose();
+					if (bmpTemp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bmpTemp, bmpTemp.Width, bmpTemp.Height, 0, 0, 0);
+					if (bmpRedim != bmpTemp) bmpRedim.Dispose();
+		           	_curCands = _proc.analyze(bmpTemp, 120);
+		           	bmpTemp.Dispose();
 				} else {
-           			Bitmap bOrig = bitmap;
+           			Bitmap bmpOrig = bitmap;
            			if (bitmap.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bitmap, bitmap.Width, bitmap.Height, 0, 0, 0);
-           			if (bOrig != bitmap) bOrig.Dispose();
+           			if (bmpOrig != bitmap) bmpOrig.Dispose();
            			_curCands = _proc.analyze(bitmap, 120);
 				}
 				
@@ -230,13 +230,13 @@ namespace ClientAPI32ocr
 					if (bmpImagem.Width < 640) {
 						double p = 640 / (double)bmpImagem.Width;
 						p *= bmpImagem.Height;
-			           	Bitmap b = this.ResizeImage(ref bmpImagem, 640, (int)p);
-			           	Bitmap bRedim = b;
-			           	if (b.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref b, b.Width, b.Height, 0, 0, 0);
-			           	if (bRedim != b) bRedim.Dispose();
+			           	Bitmap bmp = this.ResizeImage(ref bmpImagem, 640, (int)p);
+			           	Bitmap bmpRedim = bmp;
+			           	if (bmp.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bmp, bmp.Width, bmp.Height, 0, 0, 0);
+			           	if (bmpRedim != bmp) bmpRedim.Dispose();
 			           	
-			           	_curCands = _proc.analyze(b, 120);
-			           	b.Dispose();
+			           	_curCands = _proc.analyze(bmp, 120);
+			           	bmp.Dispose();
 					} else {
 			           	if (bmpImagem.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb) this.Crop(ref bmpImagem, bmpImagem.Width, bmpImagem.Height, 0, 0, 0);
 			           	_curCands = _proc.analyze(bmpImagem, 120);
