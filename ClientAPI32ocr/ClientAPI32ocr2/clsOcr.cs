@@ -224,9 +224,9 @@ namespace ClientAPI32ocr2
         }
         public string lerOcr(byte[] byteArrayIn)
         {
-            Bitmap Clone = (Bitmap)this.byteArrayToImage(byteArrayIn);
-            string sRetorno = lerOcr(Clone);
-            Clone.Dispose();
+            Bitmap myImage = (Bitmap)this.byteArrayToImage(byteArrayIn);
+            string sRetorno = lerOcr(myImage);
+            myImage.Dispose();
             return sRetorno;
         }
         /// <summary>
@@ -278,20 +278,20 @@ namespace ClientAPI32ocr2
         /// </summary>
         public void processaLista(byte[] image ,ref string[] sPlacas, bool bNegativo = false)
         {
-		Bitmap Clone = (Bitmap)this.byteArrayToImage(image);
+		Bitmap bmp = (Bitmap)this.byteArrayToImage(image);
             try
             {
 				// Narrow images are scaled to width 640 and all others to width 1024, keeping the
 				// aspect ratio. For example, 320x240 becomes 640x480 and 2048x1536 becomes
 				// 1024x768.
-				if (Clone.Width < 640)
+				if (bmp.Width < 640)
                 {
 
-                    double iX = (640.0 / Clone.Width);
+                    double iX = (640.0 / bmp.Width);
 
-                    iX *= Clone.Height;
+                    iX *= bmp.Height;
 
-                    System.Drawing.Bitmap r = ResizeImage(ref Clone, 640, (int)iX);
+                    System.Drawing.Bitmap r = ResizeImage(ref bmp, 640, (int)iX);
                     System.Drawing.Bitmap rRedim = r;
 
                 
@@ -316,11 +316,11 @@ namespace ClientAPI32ocr2
                     else
                     {
 
-                        double iX = (1024.0 / Clone.Width);
+                        double iX = (1024.0 / bmp.Width);
 
-                        iX *= Clone.Height;
+                        iX *= bmp.Height;
 
-                        System.Drawing.Bitmap r = ResizeImage(ref Clone, 1024, (int)iX);
+                        System.Drawing.Bitmap r = ResizeImage(ref bmp, 1024, (int)iX);
                         System.Drawing.Bitmap rRedim = r;
 
 			 if (r.PixelFormat != System.Drawing.Imaging.PixelFormat.Format32bppRgb)
@@ -367,7 +367,7 @@ namespace ClientAPI32ocr2
             {
                 String sErr123 = err.Message;
             }
-            Clone.Dispose();
+            bmp.Dispose();
 
         }
 
