@@ -365,7 +365,7 @@ namespace ClientAPI32ocr2
             }
             catch (Exception err)
             {
-                String sErr123 = err.Message;
+                String sMsgErro = err.Message;
             }
             bmp.Dispose();
 
@@ -428,7 +428,7 @@ namespace ClientAPI32ocr2
                 }
                 catch (Exception err)
                 {
-                    String sErr123 = err.Message;
+                    String sMsgErro = err.Message;
                 }
             
             return "";
