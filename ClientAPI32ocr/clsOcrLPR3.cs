@@ -561,7 +561,7 @@ namespace ClientAPI32ocr
             }
             catch (Exception ex)
             {
-                string sErro = ex.Message;
+                string sMsgErro = ex.Message;
                 return null;
             }
         }
